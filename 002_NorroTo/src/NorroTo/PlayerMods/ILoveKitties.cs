@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using GTA;
+using GTA.Native;
+using CalbeTra;
+using CalbeTra.ModMenu;
+using CalbeTra.ModMenu.Components;
+
+namespace NorroTo.PlayerMods
+{
+    public class ILoveKitties : CoreScript
+    {
+        Model model = new Model(PedHash.Cat);
+        int group2 = 0;
+        const int groupId = 985439;
+        int groupHash;
+        const int numOfKittiesPerSpawn = 12;
+        List<Ped> spawnedKitties;
+
+        public ILoveKitties()
+        {
+            spawnedKitties = new List<Ped>();
+
+            MainMenu.AddSubMenuItem("Fun Stuff", "Some silly and fun player mods", "Player Mods", 0, new QFMenuButton("I Love Kitties...", "Spawns a load of cats that follow you around.", () =>
+            {
+                SpawnKitties();
+                MainMenu.ShowStatusText("Kitties spawned");
+            }));
+        }
+
+        /// <summary>
+        /// Deletes the previous batch before spawning 12 new cats, so repeated presses never stack
+        /// more than one batch.
+        /// </summary>
+        void SpawnKitties()
+        {
+            for (int i = 0; i < spawnedKitties.Count; i++)
+            {
+                spawnedKitties[i].Delete();
+            }
+
+            spawnedKitties = new List<Ped>();
+
+            if (group2 == 0)
+            {
+                group2 = World.AddRelationshipGroup("QFSpawnedKitties");
+                World.SetRelationshipBetweenGroups(Relationship.Companion, Game.Player.Character.RelationshipGroup, group2);
+            }
+
+            if (!Function.Call<bool>(Hash.DOES_GROUP_EXIST, groupId))
+            {
+                groupHash = Function.Call<int>(Hash.CREATE_GROUP, groupId);
+            }
+
+            // Waits frame by frame for the cat model to load; this blocks the script until the
+            // request completes.
+            while (!model.IsLoaded && !model.IsInCdImage)
+            {
+                model.Request();
+                Script.Wait(0);
+            }
+
+            for (int i = 0; i < numOfKittiesPerSpawn; i++)
+            {
+                // RandomXY times 2 places each cat up to about 2 units from the player on the
+                // ground plane.
+                var cat = World.CreatePed(model, Game.Player.Character.Position + GTA.Math.Vector3.RandomXY() * 2);
+                spawnedKitties.Add(cat);
+
+                // Component slots are tried from 0 up to numOfKittiesPerSpawn - 1, reusing the
+                // spawn count as the slot count.
+                for (int j = 0; j < numOfKittiesPerSpawn; j++)
+                {
+                    for (int k = 0; k < 100; k++)
+                    {
+                        var r1 = Random.Range(0, 10);
+                        var r2 = Random.Range(0, 10);
+
+                        if (!Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, cat, j, r1, r2)) continue;
+                        Function.Call(Hash.SET_PED_COMPONENT_VARIATION, cat, j, r1, r2, 0);
+                        break;
+                    }
+                }
+
+                cat.MarkAsNoLongerNeeded();
+                cat.RelationshipGroup = group2;
+                // The player is set as leader on every iteration; all cats join the same fixed-id
+                // group.
+                Function.Call(Hash.SET_PED_AS_GROUP_LEADER, Game.Player.Character, groupHash);
+                Function.Call(Hash.SET_PED_AS_GROUP_MEMBER, cat, groupHash);
+
+                Function.Call(Hash.TASK_GO_TO_ENTITY, cat, Game.Player.Character, 1f, -0.2f, 0f, 2.0f, -1, 0f, 1);
+            }
+        }
+    }
+}
