@@ -93,7 +93,7 @@ namespace QFTrainer
                 // All four conditions must hold: the button held, more than 150 ms since the last
                 // pair, the player in a vehicle and able to control the character. Holding the
                 // button therefore repeats a pair about every 150 ms.
-                if (Input.GetButton(CalbeTra.Control.VehicleSelectNextWeapon) && lastShotTime + 150 < Game.GameTime && Game.Player.Character.IsInVehicle() && Game.Player.CanControlCharacter)
+                if (Input.GetButton(CalbeTra.Control.WeaponNextVehicle) && lastShotTime + 150 < Game.GameTime && Game.Player.Character.IsInVehicle() && Game.Player.CanControlCharacter)
                 {
                     var vehicle = Game.Player.Character.CurrentVehicle;
 

@@ -71,7 +71,7 @@ namespace CalbeTra.ModMenu
         /// <summary>
         /// Order in which to show sub-menus on the main `ModMenu`.
         /// </summary>
-        public static string[] knownModulePriorities = { "Trainer", "Player Mods", "Weapon Mods", "World Mods", "Camera" };
+        public static string[] knownModulePriorities = { "Trainer", "Player Mods", "Weapon Mods", "World Mods", "Camera Mods" };
         /// <summary>
         /// Background color for `QFMenuGroupTitle` headers.
         /// </summary>
@@ -462,7 +462,7 @@ namespace CalbeTra.ModMenu
         /// <param name="category">Category the menu falls within on the main `ModMenu`.</param>
         /// <param name="priority">Priority of the item, lower values show first.</param>
         /// <param name="menuItems">Array of menu items that the sub menu should display.</param>
-        public static void AddSubMenu(string menuName, string description, string category, int priority, IMenuItem[] menuItems)
+        public static void AddSubMenu(string menuName, string description, string category, int priority, params IMenuItem[] menuItems)
         {
             // Wrap descriptions that are too long.
             description = WrapText(description);
@@ -676,7 +676,7 @@ namespace CalbeTra.ModMenu
         /// <param name="mainMenuItem">Reference to the menu item.</param>
         /// <param name="category">Category the item falls within.</param>
         /// <param name="priority">Priority of the item, lower values show first.</param>
-        public static void AddMainMenuItem(IMenuItem mainMenuItem, string category, int priority)
+        public static void AddMainMenuItem(IMenuItem mainMenuItem, string category, int priority = 0)
         {
             // Wrap the description, if it's too long.
             mainMenuItem.Description = WrapText(mainMenuItem.Description);

@@ -135,11 +135,11 @@ namespace NorroTo.Cam
             Control.LookLeftRight,
             Control.LookUpDown,
             Control.MoveUpDown,
-            Control.MoveLeftRight,
+            Control.MoveLeftright,
             Control.Aim,
-            Control.Attack,
+            Control.Fire,
             Control.Cover,
-            Control.SelectWeapon
+            Control.WeaponWheel
         };
 
 
@@ -199,7 +199,7 @@ namespace NorroTo.Cam
 
             // Movement scales with dt, so at Speed 5 a full stick travels 5 units a second
             // regardless of frame rate.
-            float XOffset = Input.GetDisabledAxis(Control.MoveLeftRight) * dt * Speed;
+            float XOffset = Input.GetDisabledAxis(Control.MoveLeftright) * dt * Speed;
             float ZOffset = Input.GetDisabledAxis(Control.MoveUpDown) * dt * Speed;
 
             // Position & Direction of the camera
@@ -215,7 +215,7 @@ namespace NorroTo.Cam
             // Allow the camera to Zoom
             currentPos += camHorizontal * Input.GetDisabledAxis(Control.Aim) * Speed * dt;
             // Aim and Attack move along the second cross product, in opposite directions.
-            currentPos -= camHorizontal * Input.GetDisabledAxis(Control.Attack) * Speed * dt;
+            currentPos -= camHorizontal * Input.GetDisabledAxis(Control.Fire) * Speed * dt;
 
             // Move the camera relative to where we're facing.
             currentPos -= rotation * ZOffset;
@@ -236,7 +236,7 @@ namespace NorroTo.Cam
                 // clamp is applied.
                 photoModeCam.FieldOfView -= 1;
             }
-            if (Input.GetDisabledButton(Control.SelectWeapon))
+            if (Input.GetDisabledButton(Control.WeaponWheel))
             {
                 photoModeCam.FieldOfView += 1;
             }

@@ -93,11 +93,11 @@ namespace NorroTo.Cam
             Function.Call(Hash.RENDER_SCRIPT_CAMS);
 
             Input.DisableControl(Control.LookLeftRight);
-            Input.DisableControl(Control.LookRightOnly);
-            Input.DisableControl(Control.LookLeftOnly);
+            Input.DisableControl(Control.LookRight);
+            Input.DisableControl(Control.LookLeft);
             Input.DisableControl(Control.LookUpDown);
-            Input.DisableControl(Control.LookUpOnly);
-            Input.DisableControl(Control.LookDownOnly);
+            Input.DisableControl(Control.LookUp);
+            Input.DisableControl(Control.LookDown);
 
             // Rotate Player
             if (Game.Player.IsAiming)
@@ -163,7 +163,7 @@ namespace NorroTo.Cam
 
             RaycastHit res = default(RaycastHit);
 
-            if (CalbeTra.Physics.Raycast(bottomPos, topPos, RaycastMask.Default, ref res))
+            if (CalbeTra.Physics.Raycast(bottomPos, topPos, RaycastMask.Map, out res))
             {
                 // On a hit the camera drops to 0.5 below the hit point; the next frame lerps from
                 // this lowered value.

@@ -101,7 +101,7 @@ namespace NorroTo.Fun
         {
             // Context is the player's dance toggle: stop if a party clip is playing, otherwise
             // start a random one.
-            if (Input.GetButtonDown(CalbeTra.Control.Context))
+            if (Input.GetButtonDown(CalbeTra.Control.ContextAction))
             {
                 bool wasInAnim = false;
                 for (int i = 0; i < animDicts.Length; i++)

@@ -71,7 +71,7 @@ namespace NorroTo.PlayerMods
                 // Set each frame while the mode is on; switching the mode off does not clear it
                 // here.
                 Function.Call(Hash.SET_PED_IS_DRUNK, Game.Player.Character, true);
-                if (Input.GetButtonDown(CalbeTra.Control.MeleeAttackLight))
+                if (Input.GetButtonDown(CalbeTra.Control.MeleeLight))
                 {
                     ragdollType = ragdollType == 2 ? 3 : 2;
                     Function.Call(Hash.SET_PED_TO_RAGDOLL, Game.Player.Character, 50, 50, ragdollType, true, true, true);
@@ -92,7 +92,7 @@ namespace NorroTo.PlayerMods
                     // vector is the camera direction turned 90 degrees about the vertical.
                     Vector3 forceDirection = GameplayCamera.Direction * -Input.GetAxis(CalbeTra.Control.MoveUpDown);
                     Vector3 right = Quaternion.Euler(0f, 0f, 90f) * GameplayCamera.Direction;
-                    forceDirection += right * (-Input.GetAxis(CalbeTra.Control.MoveLeftRight));
+                    forceDirection += right * (-Input.GetAxis(CalbeTra.Control.MoveLeftright));
                     Vector3 entityVelocity = Function.Call<Vector3>(Hash.GET_ENTITY_VELOCITY, Game.Player.Character);
                     float magnitude = entityVelocity.Length();
                     // Force shrinks with speed: at 7 units a second the push is 1 times dt, and

@@ -199,7 +199,7 @@ namespace NorroTo.Weapons
                         Function.Call(Hash.ENABLE_CONTROL_ACTION, 0, 19, 1);
                         Function.Call(Hash.ENABLE_CONTROL_ACTION, 0, 172, 1);
 
-                        if (CalbeTra.Input.GetDisabledButton(CalbeTra.Control.CharacterWheel))
+                        if (CalbeTra.Input.GetDisabledButton(CalbeTra.Control.CharSwap))
                         {
                             // Each frame the button is held moves the hold point 0.5 closer, down
                             // to a floor of 4.
@@ -234,7 +234,7 @@ namespace NorroTo.Weapons
                         // measures this frame's movement.
                         previous = currentEntity.Position;
 
-                        if (CalbeTra.Input.GetButtonDown(CalbeTra.Control.Attack))
+                        if (CalbeTra.Input.GetButtonDown(CalbeTra.Control.Fire))
                         {
                             fireTimer = 0.0f;
                             GTA.Game.Player.Character.Task.PlayAnimation("weapons@rifle@lo@rail_gun", "w_fire", 1f, 500, false, 1f);

@@ -59,7 +59,7 @@ namespace CalbeTra.ModMenu.Components
 		public string postfix = "";
 
 		public QFMenuSlider(string caption, string description, Action<float> changeAction,
-			float min, float max, float increment, float initialValue, float repeatTimer = 0.0f)
+			float min, float max, float increment, float initialValue = 0f, float repeatTimer = 0.0f)
 		{
 			this.Caption = caption;
 			this.Description = description;

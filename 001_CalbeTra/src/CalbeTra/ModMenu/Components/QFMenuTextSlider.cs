@@ -59,7 +59,7 @@ namespace CalbeTra.ModMenu.Components
         /// </summary>
         public string postfix = "";
 
-		public QFMenuTextSlider(string caption, string description, Action<int> changeAction, string[] labels, int initialValue, float repeatTimer = 0)
+		public QFMenuTextSlider(string caption, string description, Action<int> changeAction, string[] labels, int initialValue = 0, float repeatTimer = 0)
 		{
 			this.Caption = caption;
 			this.Description = description;
