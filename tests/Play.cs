@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using GTA;
 using Host;
 using Xunit;
@@ -8,7 +9,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Starts the three parts the way the host does and plays typed commands against them.
+    /// Starts the three parts the way the host does (the stand-in's ScriptDomain, then
+    /// CalbeTra.Core) and plays typed commands against them.
     /// </summary>
     public sealed class Play
     {
@@ -34,20 +36,40 @@ namespace Tests
         }
 
         /// <summary>
-        /// Opens the mod menu and walks to the item with this caption by pressing MenuDown.
+        /// The text drawn in the last frame, one line each, "> " before the selected item.
         /// </summary>
-        public string Select(string caption)
+        public string[] Screen()
         {
-            for (int i = 0; i < 60; i++)
-            {
-                string screen = Run("screen");
-                if (screen.Contains("\n> " + caption)) return screen;
-                Run("tap 187");
-            }
-            throw new Xunit.Sdk.XunitException(caption + " not found in\n" + Run("screen"));
+            return Run("screen").Split('\n').Skip(1).Where(l => l.Length > 0).ToArray();
         }
 
-        public string All => output.ToString();
+        public string Selected()
+        {
+            return Screen().FirstOrDefault(l => l.StartsWith("> "))?.Substring(2);
+        }
+
+        /// <summary>
+        /// Moves the selection down to the first item whose caption starts with this text.
+        /// </summary>
+        public void Select(string caption)
+        {
+            for (int i = 0; i < 60 && !(Selected() ?? "").StartsWith(caption); i++) Run("tap 187");
+            Assert.StartsWith(caption, Selected());
+        }
+
+        /// <summary>
+        /// Opens the mod menu if it is closed, then selects and activates each caption in turn.
+        /// </summary>
+        public Play Menu(params string[] path)
+        {
+            if (Selected() == null) Run("tap 79", "frames 1");
+            foreach (string caption in path)
+            {
+                Select(caption);
+                Run("tap 176", "frames 1");
+            }
+            return this;
+        }
 
         public static Ped Player => Sim.PlayerPed;
     }

@@ -349,8 +349,8 @@ namespace GTA
 		public void Draw(Size offset)
 		{
 			Point at = Position + offset;
-			var under = Sim.Rects.LastOrDefault(r => r.Key.Contains(at));
-			bool inverted = under.Key != Rectangle.Empty && under.Value.A > 128 && under.Value.GetBrightness() > Color.GetBrightness();
+			var under = Sim.Rects.LastOrDefault(r => r.Key.Contains(at) && r.Value.A > 128);
+			bool inverted = under.Key != Rectangle.Empty && under.Value.GetBrightness() > Color.GetBrightness();
 			Sim.Screen.Add(new ScreenText { Text = Caption, Selected = inverted });
 		}
 	}
