@@ -71,6 +71,25 @@ namespace Tests
             return this;
         }
 
+        /// <summary>
+        /// Hides the menu, so that the controls it blocks reach the mods again.
+        /// </summary>
+        public Play Close()
+        {
+            Run("tap 79", "frames 1");
+            Assert.Null(Selected());
+            return this;
+        }
+
+        /// <summary>
+        /// The calls the scripts made in the last frame.
+        /// </summary>
+        public static string Calls => string.Join("\n", Sim.Calls);
+
+        public string Output => output.ToString();
+
         public static Ped Player => Sim.PlayerPed;
+
+        public static T[] All<T>() where T : Entity => Sim.Entities.Values.OfType<T>().Where(e => e != Player).ToArray();
     }
 }

@@ -157,7 +157,7 @@ namespace Host
                     break;
                 }
                 case "enter":
-                    Sim.Enter(player, (Vehicle)Handle(words[0]), words.Length > 1 ? (VehicleSeat)Enum.Parse(typeof(VehicleSeat), words[1], true) : VehicleSeat.Driver);
+                    Sim.Enter(words.Length > 2 ? (Ped)Handle(words[2]) : player, (Vehicle)Handle(words[0]), words.Length > 1 ? (VehicleSeat)Enum.Parse(typeof(VehicleSeat), words[1], true) : VehicleSeat.Driver);
                     break;
                 case "exit":
                     Sim.Leave(player);
@@ -235,7 +235,7 @@ namespace Host
             output.WriteLine("player " + player + " " + player.Model + " at " + player.Position + " heading " + Sim.Format(player.Heading)
                 + " health " + player.Health + "/" + player.MaxHealth + " armour " + player.Armor + " money " + Sim.Money
                 + " wanted " + Sim.WantedLevel + (player.vehicle == null ? " on foot" : " in " + player.vehicle + " " + player.seat)
-                + " invincible " + Sim.Format(player.IsInvincible) + (player.IsRagdoll ? " ragdoll" : ""));
+                + " invincible " + Sim.Format(player.IsInvincible));
             output.WriteLine("  weapons: " + player.Weapons.Current.Hash + " in hand; " + string.Join(", ", player.Weapons.Present.Select(w => w.Hash + " " + w.Ammo + "/" + w.AmmoInClip)));
             output.WriteLine("clock " + Sim.Clock.ToString("HH:mm dd MMM yyyy", CultureInfo.InvariantCulture) + " weather " + Sim.Weather + " time scale " + Sim.Format(Sim.TimeScale));
             int cam = Sim.RenderingCam;
@@ -244,23 +244,28 @@ namespace Host
             if (Sim.LastFrameEffects.Count > 0) output.WriteLine("this frame: " + string.Join(", ", Sim.LastFrameEffects.OrderBy(e => e)));
             foreach (Entity entity in Sim.Entities.Values)
             {
-                Ped ped = entity as Ped;
-                Vehicle vehicle = entity as Vehicle;
-                string line = entity + " " + entity.Model + " at " + entity.Position + " heading " + Sim.Format(entity.Heading);
-                if (entity.velocity.Length() > 0.01f) line += " velocity " + entity.velocity;
-                if (ped != null)
-                {
-                    if (ped.vehicle != null) line += " in " + ped.vehicle + " " + ped.seat;
-                    if (ped.task.Length > 0) line += " task " + ped.task;
-                    if (ped.animDict != null) line += " anim " + ped.animDict + "/" + ped.animClip;
-                    if (ped.IsRagdoll) line += " ragdoll";
-                    if (ped.Weapons.Current.Hash != WeaponHash.Unarmed) line += " armed " + ped.Weapons.Current.Hash;
-                }
-                if (vehicle != null && vehicle.seats.Count > 0) line += " seats " + string.Join(" ", vehicle.seats.Select(s => s.Key + "=" + s.Value));
-                if (entity.Flags.Count > 0) line += " [" + Flags(entity) + "]";
-                if (entity != player) output.WriteLine(line);
-                else if (entity.Flags.Count > 0) output.WriteLine("  flags: " + Flags(entity));
+                if (entity == player) output.WriteLine("  " + Details(entity));
+                else output.WriteLine(entity + " " + entity.Model + " at " + entity.Position + " heading " + Sim.Format(entity.Heading) + " " + Details(entity));
             }
+        }
+
+        static string Details(Entity entity)
+        {
+            Ped ped = entity as Ped;
+            Vehicle vehicle = entity as Vehicle;
+            string line = "";
+            if (entity.velocity.Length() > 0.01f) line += " velocity " + entity.velocity;
+            if (ped != null)
+            {
+                if (ped.vehicle != null && ped != Sim.PlayerPed) line += " in " + ped.vehicle + " " + ped.seat;
+                if (ped.task.Length > 0) line += " task " + ped.task;
+                if (ped.animDict != null) line += " anim " + ped.animDict + "/" + ped.animClip;
+                if (ped.IsRagdoll) line += " ragdoll";
+                if (ped.Weapons.Current.Hash != WeaponHash.Unarmed) line += " armed " + ped.Weapons.Current.Hash;
+            }
+            if (vehicle != null && vehicle.seats.Count > 0) line += " seats " + string.Join(" ", vehicle.seats.Select(s => s.Key + "=" + s.Value));
+            if (entity.Flags.Count > 0) line += " [" + Flags(entity) + "]";
+            return line.Trim();
         }
 
         /// <summary>

@@ -86,7 +86,10 @@ namespace GTA
 
 		public bool IsAlive { get { return !Sim.PlayerPed.IsDead; } }
 
-		public bool IsAiming { get { return Sim.Aiming; } }
+		/// <summary>
+		/// Aiming by the host's command, or while the Aim control (25) is held.
+		/// </summary>
+		public bool IsAiming { get { return Sim.Aiming || Sim.Pressed.ContainsKey(25); } }
 
 		public bool CanControlCharacter { get { return !Sim.PlayerPed.IsDead && !Sim.Arrested; } }
 
@@ -107,7 +110,7 @@ namespace GTA
 		/// </summary>
 		public Entity GetTargetedEntity()
 		{
-			return Sim.Aiming && Sim.Target != null && Sim.Target.exists ? Sim.Target : null;
+			return IsAiming && Sim.Target != null && Sim.Target.exists ? Sim.Target : null;
 		}
 
 		public override string ToString()
@@ -233,7 +236,7 @@ namespace GTA
 
 		public static Vehicle[] GetNearbyVehicles(Ped ped, float radius)
 		{
-			return Sim.Near<Vehicle>(ped.Position, radius, ped.CurrentVehicle).ToArray();
+			return Sim.Near<Vehicle>(ped.Position, radius, null).ToArray();
 		}
 
 		public static Ped GetClosestPed(Vector3 position, float radius)

@@ -43,7 +43,7 @@ namespace GTA
 		internal static Dictionary<int, float> Previous;
 		internal static HashSet<int> Disabled;
 
-		internal static Dictionary<int, Entity> Entities;
+		internal static SortedDictionary<int, Entity> Entities;
 		internal static int NextHandle;
 		internal static Ped PlayerPed;
 		internal static Player Player;
@@ -84,7 +84,7 @@ namespace GTA
 			Pressed = new Dictionary<int, float>();
 			Previous = new Dictionary<int, float>();
 			Disabled = new HashSet<int>();
-			Entities = new Dictionary<int, Entity>();
+			Entities = new SortedDictionary<int, Entity>();
 			NextHandle = 1;
 			Aiming = Shooting = Combat = Arrested = Jacked = Dead = false;
 			Target = null;
@@ -180,6 +180,12 @@ namespace GTA
 					{
 						ped.animDict = ped.animClip = null;
 						ped.task = "";
+					}
+					if (ped.task.StartsWith("FightAgainstHatedTargets") && !Combat)
+					{
+						// The hated targets are the ones the player fights.
+						ped.task = "";
+						ped.inCombat = false;
 					}
 					if (ped.vehicle != null) continue;
 					if (ped.followTarget != null && ped.followTarget.exists && !ped.IsRagdoll)
@@ -401,7 +407,7 @@ namespace GTA
 			Func<int, Entity> E = i => A(i) is Player ? PlayerPed : A(i) is Entity ? EntityOf(((Entity)A(i)).Handle) : A(i) is int ? EntityOf((int)A(i)) : null;
 			Func<int, Ped> P = i => E(i) as Ped;
 			Func<int, Vector3> V = i => new Vector3(F(i), F(i + 1), F(i + 2));
-			int control = I(1);
+			int control = controls ? I(1) : 0;
 			bool pressed = Pressed.ContainsKey(control), wasPressed = Previous.ContainsKey(control), enabled = !Disabled.Contains(control);
 			float value = pressed ? Pressed[control] : 0f;
 
@@ -529,7 +535,7 @@ namespace GTA
 		}
 
 		/// <summary>
-		/// The probe hits the ground plane or the ceiling plane, whichever it crosses first.
+		/// The probe hits the ground plane or the ceiling plane.
 		/// </summary>
 		static object ShapeTest(int handle, InputArgument[] arguments)
 		{
@@ -538,13 +544,16 @@ namespace GTA
 			Vector3 start = probe[0], end = probe[1];
 			float best = float.MaxValue;
 			Vector3 normal = new Vector3();
-			foreach (float? plane in new[] { GroundZ, CeilingZ })
+			// The ground is hit from above, the ceiling from below.
+			if (GroundZ.HasValue && start.Z > GroundZ.Value && end.Z <= GroundZ.Value)
 			{
-				if (!plane.HasValue || start.Z == end.Z) continue;
-				float t = (plane.Value - start.Z) / (end.Z - start.Z);
-				if (t < 0f || t > 1f || t >= best) continue;
-				best = t;
-				normal = new Vector3(0f, 0f, end.Z > start.Z ? -1f : 1f);
+				best = (GroundZ.Value - start.Z) / (end.Z - start.Z);
+				normal = new Vector3(0f, 0f, 1f);
+			}
+			if (CeilingZ.HasValue && start.Z < CeilingZ.Value && end.Z >= CeilingZ.Value)
+			{
+				best = (CeilingZ.Value - start.Z) / (end.Z - start.Z);
+				normal = new Vector3(0f, 0f, -1f);
 			}
 			bool hit = best <= 1f;
 			arguments[1].Value = hit;

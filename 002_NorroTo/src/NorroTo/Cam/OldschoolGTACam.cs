@@ -90,7 +90,7 @@ namespace NorroTo.Cam
 
         public override void Update(float dt)
         {
-            Function.Call(Hash.RENDER_SCRIPT_CAMS);
+            Function.Call(Hash.RENDER_SCRIPT_CAMS, true);
 
             Input.DisableControl(Control.LookLeftRight);
             Input.DisableControl(Control.LookRight);
