@@ -401,7 +401,8 @@ namespace GTA
 			if (name.Contains("THIS_FRAME") || name.Contains("THIS_UPDATE")) FrameEffects.Add(name);
 
 			Func<int, object> A = i => i < a.Length ? a[i] : null;
-			Func<int, int> I = i => A(i) == null ? 0 : A(i) is bool ? ((bool)A(i) ? 1 : 0) : A(i) is Entity ? ((Entity)A(i)).Handle : Convert.ToInt32(A(i), CultureInfo.InvariantCulture);
+			Func<int, int> I = i => A(i) == null ? 0 : A(i) is bool ? ((bool)A(i) ? 1 : 0) : A(i) is Entity ? ((Entity)A(i)).Handle : A(i) is Blip ? ((Blip)A(i)).Handle
+				: A(i) is uint ? unchecked((int)(uint)A(i)) : A(i) is float ? (int)(float)A(i) : A(i) is int ? (int)A(i) : 0;
 			Func<int, float> F = i => A(i) == null ? 0f : Convert.ToSingle(A(i), CultureInfo.InvariantCulture);
 			Func<int, bool> B = i => I(i) != 0;
 			Func<int, Entity> E = i => A(i) is Player ? PlayerPed : A(i) is Entity ? EntityOf(((Entity)A(i)).Handle) : A(i) is int ? EntityOf((int)A(i)) : null;
