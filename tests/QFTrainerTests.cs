@@ -212,7 +212,7 @@ namespace Tests
             play.Select("Sync To System");
             play.Run("tap 176", "frames 1");
             Assert.Contains("  Freeze Time :  ~r~ Off", play.Screen());
-            Assert.Equal(DateTime.Now.ToString("HH:mm"), World.CurrentDayTime.ToString(@"hh\:mm"));
+            Assert.InRange((World.CurrentDayTime - DateTime.Now.TimeOfDay).TotalMinutes, -1, 1);
             play.Select("Freeze Time");
             play.Run("tap 176", "frames 1");
             Assert.Contains("  Sync To System :  ~r~ Off", play.Screen());

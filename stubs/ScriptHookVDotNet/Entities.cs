@@ -263,7 +263,7 @@ namespace GTA
 
 	public struct Model
 	{
-		public Model(int hash) : this()
+		internal Model(int hash) : this()
 		{
 			Hash = hash;
 		}
@@ -272,11 +272,11 @@ namespace GTA
 		{
 		}
 
-		public Model(VehicleHash hash) : this((int)hash)
+		internal Model(VehicleHash hash) : this((int)hash)
 		{
 		}
 
-		public int Hash { get; private set; }
+		internal int Hash { get; private set; }
 
 		internal bool IsPed { get { return Enum.IsDefined(typeof(PedHash), (uint)Hash); } }
 		internal bool IsVehicle { get { return Enum.IsDefined(typeof(VehicleHash), (uint)Hash); } }

@@ -121,7 +121,7 @@ namespace GTA
 
 	public sealed class Blip
 	{
-		public Blip(int handle)
+		internal Blip(int handle)
 		{
 			Handle = handle;
 		}
@@ -285,7 +285,6 @@ namespace GTA
 	public static class UI
 	{
 		public const int WIDTH = 1280;
-		public const int HEIGHT = 720;
 
 		public static void ShowSubtitle(string message, int duration)
 		{
@@ -317,7 +316,7 @@ namespace GTA
 			Color = color;
 		}
 
-		public Point Position { get; set; }
+		internal Point Position { get; set; }
 		public Size Size { get; set; }
 		public Color Color { get; set; }
 
@@ -340,11 +339,11 @@ namespace GTA
 		}
 
 		public string Caption { get; set; }
-		public Point Position { get; set; }
-		public float Scale { get; set; }
+		internal Point Position { get; set; }
+		internal float Scale { get; set; }
 		public Color Color { get; set; }
 		public Font Font { get; set; }
-		public bool Centered { get; set; }
+		internal bool Centered { get; set; }
 
 		/// <summary>
 		/// Text drawn darker than the box under it is shown inverted, the way a selected row is.

@@ -34,7 +34,7 @@ namespace GTA.Math
 			Z /= length;
 		}
 
-		public Vector3 Normalized
+		internal Vector3 Normalized
 		{
 			get
 			{
@@ -44,7 +44,7 @@ namespace GTA.Math
 			}
 		}
 
-		public float DistanceTo(Vector3 other)
+		internal float DistanceTo(Vector3 other)
 		{
 			return (this - other).Length();
 		}
@@ -54,7 +54,7 @@ namespace GTA.Math
 			return new Vector3(left.Y * right.Z - left.Z * right.Y, left.Z * right.X - left.X * right.Z, left.X * right.Y - left.Y * right.X);
 		}
 
-		public static float Dot(Vector3 left, Vector3 right)
+		internal static float Dot(Vector3 left, Vector3 right)
 		{
 			return left.X * right.X + left.Y * right.Y + left.Z * right.Z;
 		}
@@ -99,7 +99,7 @@ namespace GTA.Math
 		public float Z;
 		public float W;
 
-		public Quaternion(float x, float y, float z, float w)
+		internal Quaternion(float x, float y, float z, float w)
 		{
 			X = x;
 			Y = y;

@@ -49,7 +49,7 @@ namespace GTA
 		internal static Player Player;
 		internal static bool Aiming, Shooting, Combat, Arrested, Jacked, Dead;
 		internal static Entity Target;
-		internal static int WantedLevel, Money;
+		internal static int WantedLevel, Money, MaxArmour;
 
 		internal static float? GroundZ;
 		internal static float? CeilingZ;
@@ -89,6 +89,7 @@ namespace GTA
 			Aiming = Shooting = Combat = Arrested = Jacked = Dead = false;
 			Target = null;
 			WantedLevel = Money = 0;
+			MaxArmour = 100;
 			GroundZ = 0f;
 			CeilingZ = null;
 			WaypointPosition = null;
@@ -444,6 +445,7 @@ namespace GTA
 				case "IS_PED_DOING_DRIVEBY": return P(0) != null && P(0).vehicle != null && P(0) == PlayerPed && Aiming;
 				case "IS_PED_BEING_JACKED": return P(0) == PlayerPed && Jacked;
 				case "IS_PLAYER_BEING_ARRESTED": return Arrested;
+				// The stand-in's tasks carry no game task numbers, so none reads as active.
 				case "GET_IS_TASK_ACTIVE": return false;
 				case "TASK_GO_TO_ENTITY":
 				{
@@ -462,7 +464,7 @@ namespace GTA
 				case "SET_PLAYER_MODEL":
 					if (LoadedModels.Contains(I(1))) PlayerPed.Model = new Model(I(1));
 					return null;
-				case "GET_PLAYER_MAX_ARMOUR": return 100;
+				case "GET_PLAYER_MAX_ARMOUR": return MaxArmour;
 				case "CLEAR_PLAYER_WANTED_LEVEL": WantedLevel = 0; return null;
 				case "GIVE_WEAPON_TO_PED": P(0).Weapons.Add((WeaponHash)(uint)I(1), I(2), B(4)); return null;
 				case "GIVE_DELAYED_WEAPON_TO_PED": P(0).Weapons.Add((WeaponHash)(uint)I(1), I(2), B(3)); return null;
