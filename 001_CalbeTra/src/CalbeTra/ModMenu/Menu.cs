@@ -10,7 +10,7 @@ namespace CalbeTra.ModMenu
     /// </summary>
     public class Menu : MenuBase
     {
-        public string Caption { get; set; }
+        internal string Caption { get; private set; }
 
         public List<IMenuItem> Items { get; set; }
 
@@ -21,7 +21,7 @@ namespace CalbeTra.ModMenu
         /// <summary>
         /// Index of the selected item in Items, -1 before the menu is shown.
         /// </summary>
-        public int SelectedIndex { get; private set; } = -1;
+        internal int SelectedIndex { get; private set; } = -1;
 
         public Menu(string caption, IMenuItem[] items)
         {
@@ -66,7 +66,7 @@ namespace CalbeTra.ModMenu
             get { return SelectedIndex < 0 ? null : Items[SelectedIndex]; }
         }
 
-        public void Draw(Size offset)
+        internal void Draw(Size offset)
         {
             Point headerText = HeaderCentered ? new Point(Width / 2, 0) : TextOffset;
             new UIRectangle(Point.Empty, new Size(Width, HeaderHeight), HeaderColor).Draw(offset);
