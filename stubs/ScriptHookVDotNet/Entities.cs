@@ -320,6 +320,14 @@ namespace GTA
 		void Set(string task, string call)
 		{
 			Sim.Call(ped + ".Task." + call);
+			Start(task);
+		}
+
+		/// <summary>
+		/// A new task replaces the ped's walk and animation.
+		/// </summary>
+		internal void Start(string task)
+		{
 			ped.task = task;
 			ped.followTarget = null;
 			ped.animDict = ped.animClip = null;

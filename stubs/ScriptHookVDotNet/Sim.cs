@@ -450,8 +450,7 @@ namespace GTA
 				case "TASK_GO_TO_ENTITY":
 				{
 					Ped ped = P(0);
-					ped.task = "GoToEntity " + E(1);
-					ped.animDict = ped.animClip = null;
+					ped.Task.Start("GoToEntity " + E(1));
 					ped.followTarget = E(1);
 					return null;
 				}
@@ -502,7 +501,7 @@ namespace GTA
 				case "GET_BLIP_INFO_ID_COORD": return WaypointPosition ?? new Vector3();
 				case "GET_GROUND_Z_FOR_3D_COORD":
 					if (!GroundZ.HasValue || F(2) < GroundZ.Value) return false;
-					((InputArgument)arguments[3]).Value = GroundZ.Value;
+					arguments[3].Value = GroundZ.Value;
 					return true;
 				case "START_EXPENSIVE_SYNCHRONOUS_SHAPE_TEST_LOS_PROBE":
 				{
