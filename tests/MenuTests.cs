@@ -112,6 +112,10 @@ namespace Tests
             Assert.Equal("Fun Stuff", play.Screen()[0].Trim());
             play.Run("arrest", "frames 2", "tap 79", "frames 1");
             Assert.Equal("QF Mod Menu", play.Screen()[0].Trim());
+            play.Menu("Vehicle", "Spawn Vehicle").Run("arrest", "frames 2");
+            play.Menu("World").Run("tap 190", "frames 1");
+            Assert.Equal("World", play.Screen()[0].Trim());
+            Assert.Equal("Time of Day :  ~r~12:10", play.Selected());
             play.Run("die", "frames 2", "tap 79", "frames 1");
             Assert.Null(play.Selected());
         }

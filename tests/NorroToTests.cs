@@ -128,7 +128,7 @@ namespace Tests
             play.Run("press 25", "seconds 1", "release 25");
             Assert.Equal(5f, (Sim.Cameras[cam].Position - before).Length(), 1);
             play.Run("tap 79", "frames 1", "tap 176");
-            Assert.Contains("RENDER_SCRIPT_CAMS(true)", play.Output);
+            Assert.Equal(-1, Sim.RenderingCam);
             Assert.Contains("CLEAR_TIMECYCLE_MODIFIER(1, 0, 3, 0)", play.Output);
         }
 
@@ -157,6 +157,11 @@ namespace Tests
             Assert.Equal(5.5f, Sim.Cameras[cam].Position.Z, 1);
             play.Run("aim on", "press 1 1", "seconds 1");
             Assert.NotEqual(0f, Play.Player.Heading);
+            play.Run("ceiling none", "aim off", "release 1", "vehicle Adder 0 0 0");
+            play.Run("enter " + Play.All<Vehicle>().Single().Handle, "press 71", "seconds 3");
+            Assert.True(Sim.Cameras[cam].Position.Z > 20f);
+            play.Menu("Old-School").Close();
+            Assert.Equal(-1, Sim.RenderingCam);
         }
 
         [Fact]
@@ -224,7 +229,10 @@ namespace Tests
             Vehicle car = Play.All<Vehicle>().Single();
             Assert.Equal(WeaponHash.RailGun, Play.Player.Weapons.Current.Hash);
             Assert.Equal(0, Play.Player.Weapons.Current.Ammo);
-            play.Run("target " + car.Handle, "press 25", "seconds 3");
+            play.Run("target " + Play.Player.Handle, "press 25", "frames 10");
+            Assert.DoesNotContain("SET_PED_TO_RAGDOLL(ped#1", play.Output);
+            Assert.DoesNotContain("ped#1.ApplyForce", play.Output);
+            play.Run("target " + car.Handle, "seconds 3");
             Assert.Equal(5f, car.Position.Y, 0);
             play.Run("tap 24");
             Assert.Contains("START_PARTICLE_FX_NON_LOOPED_AT_COORD(\"scr_sol1_sniper_impact\"", play.Output);

@@ -49,7 +49,7 @@ namespace GTA
 			get { return Sim.Forward(rotation.Z); }
 		}
 
-		public Vector3 Velocity
+		public virtual Vector3 Velocity
 		{
 			get { return velocity; }
 		}
@@ -129,6 +129,11 @@ namespace GTA
 		{
 			get { return vehicle != null ? vehicle.position : position; }
 			set { base.Position = value; }
+		}
+
+		public override Vector3 Velocity
+		{
+			get { return vehicle != null ? vehicle.velocity : velocity; }
 		}
 
 		public bool IsInVehicle() { return vehicle != null; }

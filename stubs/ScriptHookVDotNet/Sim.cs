@@ -303,7 +303,7 @@ namespace GTA
 
 		internal static Vector3 GameplayCamPosition
 		{
-			get { return PlayerPed.Position - Forward(GameplayCam.Rotation.Z) * 4f + new Vector3(0f, 0f, 1f); }
+			get { return PlayerPed.Position - Forward(GameplayCamRotation.Z) * 4f + new Vector3(0f, 0f, 1f); }
 		}
 
 		internal static Vector3 GameplayCamRotation
@@ -428,7 +428,7 @@ namespace GTA
 
 				case "GET_HASH_KEY": return (int)Joaat((string)A(0));
 				case "DOES_ENTITY_EXIST": return E(0) != null;
-				case "GET_ENTITY_VELOCITY": return E(0) == null ? new Vector3() : E(0).velocity;
+				case "GET_ENTITY_VELOCITY": return E(0) == null ? new Vector3() : E(0).Velocity;
 				case "GET_OFFSET_FROM_ENTITY_IN_WORLD_COORDS":
 				{
 					Entity entity = E(0);

@@ -245,6 +245,7 @@ namespace CalbeTra.ModMenu
                 if (!Game.Player.IsAlive || RageNative.Function.Call<bool>(RageNative.Hash.IS_PLAYER_BEING_ARRESTED, Game.Player, true))
                 {
                     View.CloseAllMenus();
+                    multipageMenu = null;
                 }
 
                 // Up/down

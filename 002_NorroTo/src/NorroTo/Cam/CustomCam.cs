@@ -169,7 +169,7 @@ namespace NorroTo.Cam
                     else
                     {
                         // Turning off clears any filter applied while the camera was active.
-                        Function.Call(Hash.RENDER_SCRIPT_CAMS, true);
+                        Function.Call(Hash.RENDER_SCRIPT_CAMS, false);
                         Function.Call(Hash.CLEAR_TIMECYCLE_MODIFIER, 1, 0, 3, 0);
                     }
                 });

@@ -69,7 +69,7 @@ namespace NorroTo.Cam
             else
             {
                 // Restore camera to how it should be
-                Function.Call(Hash.RENDER_SCRIPT_CAMS, true);
+                Function.Call(Hash.RENDER_SCRIPT_CAMS, false);
                 Function.Call(Hash.CLEAR_TIMECYCLE_MODIFIER, 1, 0, 3, 0);
                 Function.Call(Hash.NETWORK_SET_IN_FREE_CAM_MODE);
             }

@@ -155,6 +155,7 @@ namespace NorroTo.Weapons
                                 if (currentEntity.Handle == GTA.Game.Player.Character.Handle)
                                 {
                                     allowedEntity = true;
+                                    currentEntity = null;
                                     return;
                                 }
 
