@@ -15,7 +15,7 @@ namespace Tests
             Ped ped = Play.All<Ped>().Single();
             Assert.Contains("DRAW_BOX(0.375, 8.875, 1.175, 0.625, 9.125, 1.425, 255, 0, 0, 255)", Play.Calls);
             play.Run("tap 44");
-            Assert.Equal("GoToEntity " + ped, Play.Player.task);
+            Assert.Equal("FollowToOffsetOfEntity " + ped, Play.Player.task);
             play.Run("seconds 1");
             Assert.True(Play.Player.Position.Y > 1f);
             play.Run("tap 44");
@@ -33,6 +33,9 @@ namespace Tests
             Assert.Contains("SET_PED_CAN_RAGDOLL_FROM_PLAYER_IMPACT(ped#1, true)", Play.Calls);
             play.Run("ragdoll on", "frames 2", "ragdoll off", "frames 20");
             Assert.DoesNotContain("SET_PED_RAGDOLL_ON_COLLISION", Play.Calls);
+            play.Run("seconds 0.5");
+            play.Menu("Clumsy Mode");
+            Assert.Equal("false", Play.Player.Flags["PED_RAGDOLL_ON_COLLISION"]);
         }
 
         [Fact]
@@ -71,13 +74,16 @@ namespace Tests
             Assert.All(first, cat =>
             {
                 Assert.Equal(new Model(PedHash.Cat), cat.Model);
-                Assert.Equal("GoToEntity " + Play.Player, cat.task);
+                Assert.Equal("FollowToOffsetOfEntity " + Play.Player, cat.task);
                 Assert.Equal(Play.Player.Flags["GroupLeader"], cat.Flags["GroupMember"]);
             });
+            Assert.Contains("REQUEST_MODEL(" + (int)PedHash.Cat + ")", play.Output);
+            object group = Play.Player.Flags["GroupLeader"];
             play.Run("tap 176");
             Ped[] second = Play.All<Ped>();
             Assert.Equal(12, second.Length);
             Assert.Empty(second.Intersect(first));
+            Assert.Equal(group, Play.Player.Flags["GroupLeader"]);
         }
 
         [Fact]
@@ -90,19 +96,27 @@ namespace Tests
             Assert.Equal(Play.Player.Flags["GroupLeader"], companion.Flags["GroupMember"]);
             Assert.NotEqual(0, companion.RelationshipGroup);
             play.Run("frames 1");
-            Assert.Equal("GoToEntity " + Play.Player, companion.task);
+            Assert.Equal("FollowToOffsetOfEntity " + Play.Player, companion.task);
             play.Run("combat on", "frames 1");
             Assert.StartsWith("FightAgainstHatedTargets", companion.task);
+            object group = Play.Player.Flags["GroupLeader"];
             play.Run("tap 176");
             Assert.NotSame(companion, Play.All<Ped>().Single());
             Assert.False(companion.exists);
+            Assert.Equal(group, Play.Player.Flags["GroupLeader"]);
         }
 
         [Fact]
-        public void CompanionBoardsThePlayersVehicleAfterAFight()
+        public void CompanionBoardsThePlayersVehicleLeavesItWithThePlayerAndBoardsAfterAFight()
         {
             var play = new Play("vehicle Adder 0 5 0").Menu("Spawn Companion").Close();
             Ped companion = Play.All<Ped>().Single();
+            play.Run("enter " + Play.All<Vehicle>().Single().Handle, "frames 1");
+            Assert.StartsWith("EnterVehicle", companion.task);
+            play.Run("seconds 1.1");
+            Assert.Equal(Play.Player.CurrentVehicle, companion.CurrentVehicle);
+            play.Run("exit", "frames 1");
+            Assert.Null(companion.CurrentVehicle);
             play.Run("combat on", "frames 1", "enter " + Play.All<Vehicle>().Single().Handle, "combat off", "frames 1");
             Assert.StartsWith("EnterVehicle", companion.task);
             play.Run("seconds 1.1");
@@ -156,7 +170,7 @@ namespace Tests
             play.Run("ceiling 6", "frames 1");
             Assert.Equal(5.5f, Sim.Cameras[cam].Position.Z, 1);
             play.Run("aim on", "press 1 1", "seconds 1");
-            Assert.NotEqual(0f, Play.Player.Heading);
+            Assert.Equal(-90f, Play.Player.Heading, 0);
             play.Run("ceiling none", "aim off", "release 1", "vehicle Adder 0 0 0");
             play.Run("enter " + Play.All<Vehicle>().Single().Handle, "press 71", "seconds 3");
             Assert.True(Sim.Cameras[cam].Position.Z > 20f);
@@ -218,8 +232,10 @@ namespace Tests
             Assert.NotNull(Play.Player.animDict);
             play.Run("tap 51");
             Assert.Null(Play.Player.animDict);
+            Assert.Equal("true", Sim.Settings["SET_RANDOM_EVENT_FLAG"]);
             play.Run("tap 51", "tap 79", "frames 1", "tap 176");
             Assert.Null(Play.Player.animDict);
+            Assert.Equal("false", Sim.Settings["SET_RIOT_MODE_ENABLED"]);
         }
 
         [Fact]
@@ -246,6 +262,8 @@ namespace Tests
             Vehicle car = Play.All<Vehicle>().Single();
             play.Run("target " + car.Handle, "press 25", "press 172", "seconds 1", "release 172", "seconds 4");
             Assert.Equal(20f, car.Position.Y, 0);
+            Assert.Contains(19, Sim.Disabled);
+            Assert.Contains(172, Sim.Disabled);
             play.Run("press 19", "seconds 1", "release 19", "seconds 4");
             Assert.Equal(4f, car.Position.Y, 0);
         }

@@ -63,13 +63,13 @@ namespace Tests
         }
 
         [Fact]
-        public void JackedOrArrestedPlayerOfAnotherModelTurnsBackIntoFranklin()
+        public void DeadOrArrestedPlayerOfAnotherModelTurnsBackIntoFranklin()
         {
             var play = new Play().Menu("Player", "Player Model");
             play.Select("Cat");
             play.Run("tap 176", "frames 1");
             Assert.Equal(new Model(PedHash.Cat), Play.Player.Model);
-            play.Run("jack", "frames 2");
+            play.Run("die", "frames 2");
             Assert.Equal(new Model(PedHash.Franklin), Play.Player.Model);
             play.Run("arrest", "frames 2");
             Assert.Contains("IS_PLAYER_BEING_ARRESTED(player, true)", play.Output);
@@ -118,7 +118,7 @@ namespace Tests
             var play = new Play().Menu("Weapon", "All Weapons", "No Reload", "Fire Ammo", "Explosive Ammo", "Explosive Melee");
             Assert.Contains("subtitle: All weapons added.", play.Output);
             Assert.Equal(Enum.GetValues(typeof(WeaponHash)).Length - 1, Play.Player.Weapons.Present.Count());
-            Assert.Contains("GIVE_DELAYED_WEAPON_TO_PED(player, " + (uint)WeaponHash.Parachute + ", 1, 0)", play.Output);
+            Assert.Contains("GIVE_DELAYED_WEAPON_TO_PED(ped#1, " + (uint)WeaponHash.Parachute + ", 1, 0)", play.Output);
             Play.Player.Weapons.current = WeaponHash.Pistol;
             play.Run("shoot on", "frames 3");
             Assert.Equal(30, Play.Player.Weapons.Current.AmmoInClip);
@@ -201,6 +201,10 @@ namespace Tests
             float speed = car.Speed;
             play.Run("press 73", "frames 1");
             Assert.Equal(speed * 1.05f, car.Speed, 2);
+            play.Run("release 73");
+            play.Menu("Speed Boost", "Indestructible");
+            Assert.False(car.IsInvincible);
+            Assert.Equal("true", car.Flags["VEHICLE_TYRES_CAN_BURST"]);
         }
 
         [Fact]
@@ -247,6 +251,9 @@ namespace Tests
             play.Run("release 22", "aim off", "ragdoll on", "frames 1");
             Assert.Equal(0.3f, Game.TimeScale, 3);
             play.Run("ragdoll off", "frames 1");
+            Assert.Equal(1f, Game.TimeScale);
+            play.Run("aim on", "frames 1");
+            play.Menu("Enabled When Ragdoll", "Enabled When Aiming");
             Assert.Equal(1f, Game.TimeScale);
         }
 

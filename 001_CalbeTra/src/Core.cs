@@ -52,7 +52,7 @@ public class Core : Script
 			{
 				// CoreScript itself also matches. Each match needs a public parameterless
 				// constructor or Activator throws.
-				if (type2.IsClass && !type2.IsNotPublic && typeof(CoreScript).IsAssignableFrom(type2))
+				if (type2.IsClass && !type2.IsAbstract && !type2.IsNotPublic && typeof(CoreScript).IsAssignableFrom(type2))
 				{
 					list.Add(Activator.CreateInstance(type2) as CoreScript);
 				}

@@ -40,7 +40,7 @@ public class Debug
     public static void DrawRect(Vector3 center, float width, float height, Color color)
     {
         Function.Call(Hash.SET_DEBUG_LINES_AND_SPHERES_DRAWING_ACTIVE, 1);
-        Function.Call(Hash.DRAW_RECT, center.X, center.Y, center.Z, width, height, (int)color.R, (int)color.G, (int)color.B, (int)color.A);
+        Function.Call(Hash.DRAW_RECT, center.X, center.Y, width, height, (int)color.R, (int)color.G, (int)color.B, (int)color.A);
     }
 
     /// <summary>

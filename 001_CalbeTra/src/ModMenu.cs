@@ -153,6 +153,7 @@ public class ModMenu : Script
             if (!Game.Player.IsAlive || Function.Call<bool>(Hash.IS_PLAYER_BEING_ARRESTED, Game.Player, true))
             {
                 this.View.CloseAllMenus();
+                multipageMenu = null;
             }
 
             //menu navigation
@@ -211,9 +212,9 @@ public class ModMenu : Script
                 }
             }
 
-            // While a paged menu is active, left and right flip pages instead of changing item
+            // While a paged menu is on top, left and right flip pages instead of changing item
             // values.
-            if (multipageMenu != null)
+            if (multipageMenu != null && View.ActiveMenus == multipageDepth)
             {
                 if (Input.GetButtonDown(Control.MenuRight))
                 {
@@ -326,9 +327,9 @@ public class ModMenu : Script
             if (Input.GetDisabledButtonUp(Control.PhoneCancel))
             {
                 View.HandleBack();
-                // Any back press drops the paged-menu state, so left and right return to changing
-                // item values.
-                multipageMenu = null;
+                // Backing out of the paged menu drops its state, so left and right return to
+                // changing item values.
+                if (View.ActiveMenus < multipageDepth) multipageMenu = null;
             }
 
             // This is the same button that opens the menu, so releasing it while a menu is open
@@ -336,6 +337,7 @@ public class ModMenu : Script
             if (Input.GetButtonUp(Control.LookBackVehicle))
             {
                 View.CloseAllMenus();
+                multipageMenu = null;
             }
         }
         else
@@ -628,6 +630,10 @@ public class ModMenu : Script
     static bool inMultipageMenu = false;
     static int itemsPerPage;
     static Menu multipageMenu;
+    /// <summary>
+    /// How many menus are open while the paged menu is on top.
+    /// </summary>
+    static int multipageDepth;
     static IMenuItem[] allMultipageItems;
     static IMenuItem[] currentMultipageItems;
     static int currentPage;
@@ -669,6 +675,7 @@ public class ModMenu : Script
         multipageMenu = new Menu(multipageMenuTitle + " (" + (currentPage + 1) + "/" + totalPages + ")", currentMultipageItems);
         SetDefaultMenuProperties(multipageMenu);
         instance.AddMenu(multipageMenu);
+        multipageDepth = instance.ActiveMenus;
     }
 
     /// <summary>

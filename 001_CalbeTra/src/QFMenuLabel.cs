@@ -2,14 +2,15 @@ using System.Drawing;
 using GTA;
 
 /// <summary>
-/// Caption lives only in the label, so reads return "" and writes are ignored until
-/// SetOriginAndSize has run.
+/// Caption is held in a field until SetOriginAndSize creates the label, and kept in step after.
 /// </summary>
 public class QFMenuLabel : IMenuItem
 {
 	private UIRectangle bg;
 
 	private UIText label;
+
+	private string caption = "";
 
 	public MenuBase Parent { get; set; }
 
@@ -19,12 +20,13 @@ public class QFMenuLabel : IMenuItem
 		{
 			if (label == null)
 			{
-				return "";
+				return caption;
 			}
 			return label.Caption;
 		}
 		set
 		{
+			caption = value;
 			if (label != null)
 			{
 				label.Caption = value;

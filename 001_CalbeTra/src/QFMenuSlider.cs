@@ -3,8 +3,7 @@ using System.Drawing;
 using GTA;
 
 /// <summary>
-/// Steps are counted as whole increments above min. Change, UpdateText and Select need
-/// SetOriginAndSize first.
+/// Steps are counted as whole increments above min. Change needs SetOriginAndSize first.
 /// </summary>
 public class QFMenuSlider : IMenuItem
 {
@@ -39,20 +38,20 @@ public class QFMenuSlider : IMenuItem
 	public string Caption { get; set; }
 
 	/// <summary>
-	/// Value is the offset from min, not the shown value: min 10, increment 0.5 and 4 steps give
-	/// Value 2, while the label and changeAction see 12.
+	/// Value is the shown value: min 10, increment 0.5 and 4 steps give Value 12, as the label and
+	/// changeAction see.
 	/// </summary>
 	public float Value
 	{
 		get
 		{
-			return (float)currentIncrement * increment;
+			return min + (float)currentIncrement * increment;
 		}
 		set
 		{
-			// Truncates toward zero with no clamping and no changeAction call: 1.9 with increment
-			// 0.5 stores 3 steps.
-			currentIncrement = (int)(value / increment);
+			// Truncates toward zero with no clamping and no changeAction call: 11.9 with min 10 and
+			// increment 0.5 stores 3 steps.
+			currentIncrement = (int)((value - min) / increment);
 			if (percentageFill != null)
 			{
 				percentageFill.Size = new Size((int)((float)maxSize.Width * NormalizedValue), maxSize.Height - 1);
@@ -86,7 +85,7 @@ public class QFMenuSlider : IMenuItem
 		Point topLeftOrigin2 = topLeftOrigin;
 		topLeftOrigin2.Offset(0, 1);
 		// The fill starts one pixel below the background.
-		percentageFill = new UIRectangle(topLeftOrigin2, new Size((int)((float)maxSize.Width * NormalizedValue), maxSize.Height), Color.FromArgb(90, 0, 168, 255));
+		percentageFill = new UIRectangle(topLeftOrigin2, new Size((int)((float)maxSize.Width * NormalizedValue), maxSize.Height - 1), Color.FromArgb(90, 0, 168, 255));
 		Point position;
 		if (Parent.ItemTextCentered)
 		{
@@ -167,6 +166,7 @@ public class QFMenuSlider : IMenuItem
 
 	public virtual void UpdateText()
 	{
+		if (label == null) return;
 		// Float formatting follows the current culture.
 		label.Caption = Caption + " :  ~r~" + (min + increment * (float)currentIncrement) + postfix;
 	}

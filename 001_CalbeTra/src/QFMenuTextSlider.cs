@@ -72,12 +72,11 @@ public class QFMenuTextSlider : IMenuItem
 	public virtual void SetOriginAndSize(Point topLeftOrigin, Size size)
 	{
 		maxSize = size;
-		// Needed before Change or UpdateText, which use percentageFill and label without null
-		// checks.
+		// Needed before Change, which uses percentageFill without a null check.
 		bg = new UIRectangle(topLeftOrigin, size, Parent.UnselectedItemColor);
 		Point topLeftOrigin2 = topLeftOrigin;
 		topLeftOrigin2.Offset(0, 1);
-		percentageFill = new UIRectangle(topLeftOrigin2, new Size((int)((float)maxSize.Width * NormalizedValue), maxSize.Height), Color.FromArgb(90, 0, 168, 255));
+		percentageFill = new UIRectangle(topLeftOrigin2, new Size((int)((float)maxSize.Width * NormalizedValue), maxSize.Height - 1), Color.FromArgb(90, 0, 168, 255));
 		Point position;
 		if (Parent.ItemTextCentered)
 		{
@@ -158,6 +157,7 @@ public class QFMenuTextSlider : IMenuItem
 
 	public virtual void UpdateText()
 	{
+		if (label == null) return;
 		label.Caption = Caption + " :  ~r~" + labels[currentIndex] + postfix;
 	}
 }

@@ -57,9 +57,8 @@ public class AutoFollow : CoreScript
                 if(Input.GetDisabledButtonDown(GTA.Control.Cover))
                 {
                     followingPed = peds[0];
-                    // Follow distance of 1.5 m and a -1 duration so the task continues until
-                    // cleared.
-                    Function.Call(Hash.TASK_GO_TO_ENTITY, Game.Player.Character, peds[0], 0, -1.5f, 0f, 2f, -1, 0f, 1);
+                    // Follows 1.5 m behind with a -1 timeout so the task continues until cleared.
+                    Function.Call(Hash.TASK_FOLLOW_TO_OFFSET_OF_ENTITY, Game.Player.Character, peds[0], 0, -1.5f, 0f, 2f, -1, 0f, 1);
                     // Returns so the same Cover press is not seen below as a cancel.
                     return;
                 }            

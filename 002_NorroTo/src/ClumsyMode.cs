@@ -53,7 +53,7 @@ public class ClumsyMode : CoreScript
                 Function.Call(Hash.SET_PED_TO_RAGDOLL, Game.Player.Character, 50, 50, ragdollType, true, true, true);
             }
 
-            if(!Function.Call<bool>(Hash.IS_CONTROL_JUST_PRESSED, Game.Player.Character))
+            if(!Function.Call<bool>(Hash.IS_PED_RUNNING, Game.Player.Character))
             {
                 if(!Function.Call<bool>(Hash.IS_PLAYER_FREE_AIMING, Game.Player, true) && !Input.GetButton(GTA.Control.Sprint))
                 {
@@ -90,6 +90,9 @@ public class ClumsyMode : CoreScript
     void EnableClumsyMode(bool b)
     {
         clumsyModeOn = b;
+
+        // Switching off stops the tripping the flag set while the mode was on.
+        if (!clumsyModeOn) Function.Call(Hash.SET_PED_RAGDOLL_ON_COLLISION, Game.Player.Character, false);
 
         // The script keeps updating while either mode is on.
         Active = clumsyModeOn || drunkModeOn;

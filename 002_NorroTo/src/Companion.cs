@@ -10,7 +10,8 @@ public class Companion : CoreScript
     int group2;
     Ped companion;
     /// <summary>
-    /// Fixed id for the player's group; CREATE_GROUP runs only while no group with this id exists.
+    /// groupId is passed to CREATE_GROUP, which returns the group's handle in groupHash; the group
+    /// is created only while that handle names no group.
     /// </summary>
     int groupHash, groupId = 9929921;
 
@@ -34,7 +35,7 @@ public class Companion : CoreScript
             World.SetRelationshipBetweenGroups(Relationship.Companion, Game.Player.Character.RelationshipGroup, group2);
         }
 
-        if (!Function.Call<bool>(Hash.DOES_GROUP_EXIST, groupId))
+        if (!Function.Call<bool>(Hash.DOES_GROUP_EXIST, groupHash))
         {
             groupHash = Function.Call<int>(Hash.CREATE_GROUP, groupId);
         }
@@ -86,7 +87,7 @@ public class Companion : CoreScript
         {
             // While no one is fighting, a companion more than 15 away is sent back to follow the
             // player, and the rest of the frame is skipped.
-            if (!Function.Call<bool>(Hash.IS_ENTITY_AT_ENTITY, companion, 15))
+            if (!Function.Call<bool>(Hash.IS_ENTITY_AT_ENTITY, companion, Game.Player.Character, 15f, 15f, 15f, false, true, 0))
             {
                 Function.Call(Hash.TASK_FOLLOW_TO_OFFSET_OF_ENTITY, companion, Game.Player.Character, 1f, -0.2f, 0.0f, 2.0f, -1, 0.0f, 1);
                 return;

@@ -229,7 +229,7 @@ public class CustomCam : CoreScript
         // Right is perpendicular to the view and world up; looking straight up or down makes this
         // cross product zero, so sideways and vertical movement stop there.
         Vector3 right = Vector3.Cross(forward, Vector3.WorldUp);
-        Vector3 up = Vector3.Cross(forward, right);
+        Vector3 up = Vector3.Cross(right, forward);
 
         // Aim raises and Attack lowers the camera along its own up axis.
         rel += up * Input.GetDisabledAxis(GTA.Control.Aim) * Speed * dt;

@@ -118,6 +118,7 @@ public class GravityGun : CoreScript
                             if (currentEntity.Handle == Game.Player.Character.Handle)
                             {
                                 allowedEntity = true; //so you cant target your players
+                                currentEntity = null;
                                 return;
                             }
 
@@ -147,12 +148,12 @@ public class GravityGun : CoreScript
                     Vector3 dir = Vector3X.ToDirection(
                         Function.Call<Vector3>(Hash.GET_GAMEPLAY_CAM_ROT, 0));
 
-                    // Raw control indices; setting them forces these inputs each frame, and the
-                    // disabled-button reads below use them to change the hold distance.
+                    // Raw control indices; disabling them each frame keeps the wheel and phone shut,
+                    // and the disabled-button reads below use them to change the hold distance.
                     const int CONTROL_CHARACTER_WHEEL = 19;
                     const int CONTROL_PHONE_UP = 172;
-                    Function.Call(Hash.SET_CONTROL_NORMAL, 0, CONTROL_CHARACTER_WHEEL, 1);
-                    Function.Call(Hash.SET_CONTROL_NORMAL, 0, CONTROL_PHONE_UP, 1);
+                    Function.Call(Hash.DISABLE_CONTROL_ACTION, 0, CONTROL_CHARACTER_WHEEL, 1);
+                    Function.Call(Hash.DISABLE_CONTROL_ACTION, 0, CONTROL_PHONE_UP, 1);
 
 
                     if (Input.GetDisabledButton(Control.CharacterWheel))

@@ -43,7 +43,7 @@ public class ILoveKitties : CoreScript
             World.SetRelationshipBetweenGroups(Relationship.Companion, Game.Player.Character.RelationshipGroup, group2);
         }
 
-        if (!Function.Call<bool>(Hash.DOES_GROUP_EXIST, groupId))
+        if (!Function.Call<bool>(Hash.DOES_GROUP_EXIST, groupHash))
         {
             groupHash = Function.Call<int>(Hash.CREATE_GROUP, groupId);
         }

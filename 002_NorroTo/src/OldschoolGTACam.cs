@@ -60,8 +60,10 @@ public class OldschoolGTACam : CoreScript
         }
         else
         {
-            // Turning the mode off restores the radar and focus, but the scripted camera is not
-            // destroyed or unrendered here.
+            // Turning the mode off restores the radar and focus, stops rendering the scripted
+            // camera and destroys it.
+            Function.Call(Hash.RENDER_SCRIPT_CAMS, false);
+            oldschoolCam.Destroy();
             Function.Call(Hash.DISPLAY_RADAR, true);
             Function.Call(Hash.SET_THIRD_PERSON_CAM_RELATIVE_PITCH_LIMITS_THIS_UPDATE, 1, 0, 3, 0);
             Function.Call(Hash.CLEAR_FOCUS);
@@ -120,7 +122,7 @@ public class OldschoolGTACam : CoreScript
             b.Y = (float)(aimPos.X * Math.Sin(rotValue) + aimPos.Y * Math.Cos(rotValue));
 
             // 57.29578 is 180 / pi, turning the atan2 result back into degrees.
-            aimHeading = (float)(57.29578f * -Math.Atan2(b.X, a.Y));
+            aimHeading = (float)(57.29578f * -Math.Atan2(b.X, b.Y));
 
             // The camera points straight down (-90 pitch) with a tilt of up to 0.2 degrees toward
             // the aim direction.

@@ -42,6 +42,8 @@ public class PedCannon : CoreScript
 
         // Spawns 2.2 ahead of the player and 0.5 lower.
         Ped p = World.CreatePed(pedsToUse[Random.Range(0, pedsToUse.Length)], Game.Player.Character.Position + Game.Player.Character.ForwardVector * 2.2f - new Vector3(0, 0, 0.5f));
+        // A model that fails to spawn gives no ped, and this shot fires none.
+        if (p == null) return;
         Function.Call(Hash.SET_ENTITY_COLLISION, p, true);
         p.Rotation = playerRot + new Vector3(ShootForce, 0, 0);
         p.MarkAsNoLongerNeeded();

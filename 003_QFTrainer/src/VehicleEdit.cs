@@ -440,6 +440,9 @@ public class VehicleEdit : CoreScript
                 b =>
                     {
                         godModeOn = b;
+                        // Switching off updates once first, so the current vehicle loses its
+                        // invincibility and proofs.
+                        if (!godModeOn) Update(0f);
                         // Derived from both flags, so switching one off leaves Active set while
                         // the other is still on.
                         Active = godModeOn || speedBoost;
@@ -535,6 +538,8 @@ public class VehicleEdit : CoreScript
             // The spawned vehicle takes the player's heading, so the player faces the same way
             // after being seated.
             newVehicle = World.CreateVehicle(new Model(vehicleHash), spawnPosition, Game.Player.Character.Heading);
+            // A model that fails to load or spawn gives no vehicle.
+            if (newVehicle == null) return;
             // The game may clean the vehicle up later like any other. The script keeps no
             // reference beyond this method.
             newVehicle.MarkAsNoLongerNeeded();
@@ -545,6 +550,7 @@ public class VehicleEdit : CoreScript
         else
         {
             newVehicle = World.CreateVehicle(new Model(vehicleHash), spawnPosition);
+            if (newVehicle == null) return;
             newVehicle.MarkAsNoLongerNeeded();
         }
     }

@@ -115,7 +115,7 @@ public class WeaponEdit : CoreScript
 			Function.Call(Hash.GIVE_WEAPON_TO_PED, Game.Player.Character.Handle, (int)(uint)hashes[i], 1000, true, false);
 		}
 
-		Function.Call(Hash.GIVE_DELAYED_WEAPON_TO_PED, Game.Player, 4222310262f, 1, 0);
+		Function.Call(Hash.GIVE_DELAYED_WEAPON_TO_PED, Game.Player.Character, (int)(uint)WeaponHash.Parachute, 1, 0);
 		ModMenu.ShowStatusText("All weapons added.");
 	}
 

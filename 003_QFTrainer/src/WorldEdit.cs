@@ -167,8 +167,8 @@ public class WorldEdit : CoreScript
 
                 new QFMenuGroupTitle("Slow Motion"),
                 slomoScale,
-                new QFMenuToggle("Enabled When Aiming", "Hold JUMP to temporarily goto real time during aiming", this.sloMoAiming, (b) => this.sloMoAiming = b),
-                new QFMenuToggle("Enabled When Ragdoll", "Hold JUMP to temporarily goto real time during ragdoll", this.sloMoRagdoll, (b) => this.sloMoRagdoll = b)
+                new QFMenuToggle("Enabled When Aiming", "Hold JUMP to temporarily goto real time during aiming", this.sloMoAiming, (b) => { this.sloMoAiming = b; if (!sloMoAiming && !sloMoRagdoll) Core.TimeScale = 1f; }),
+                new QFMenuToggle("Enabled When Ragdoll", "Hold JUMP to temporarily goto real time during ragdoll", this.sloMoRagdoll, (b) => { this.sloMoRagdoll = b; if (!sloMoAiming && !sloMoRagdoll) Core.TimeScale = 1f; })
         });
     }
 
@@ -233,7 +233,8 @@ public class WorldEdit : CoreScript
                     aimTime = 1.0f;
                 }
             }
-            // Core.TimeScale is only written while at least one slow-motion option is on.
+            // Core.TimeScale is written here while at least one slow-motion option is on, and set
+            // back to 1 when the last one is switched off.
             Core.TimeScale = aimTime;
         }
 

@@ -193,10 +193,6 @@ namespace Host
                 case "arrest":
                     Sim.Arrested = true;
                     break;
-                case "jack":
-                    Sim.Jacked = true;
-                    Sim.Leave(player);
-                    break;
                 case "screen":
                     Screen();
                     break;

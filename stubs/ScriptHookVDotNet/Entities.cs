@@ -329,12 +329,13 @@ namespace GTA
 		}
 
 		/// <summary>
-		/// A new task replaces the ped's walk and animation.
+		/// A new task replaces the ped's walk, boarding and animation.
 		/// </summary>
 		internal void Start(string task)
 		{
 			ped.task = task;
 			ped.followTarget = null;
+			ped.enteringVehicle = null;
 			ped.animDict = ped.animClip = null;
 		}
 

@@ -158,6 +158,12 @@ namespace GTA
 			set { Sim.Write(this, "Position", value); State.Position = value; }
 		}
 
+		public void Destroy()
+		{
+			Sim.Call(this + ".Destroy()");
+			Sim.Cameras.Remove(Handle);
+		}
+
 		public Vector3 Rotation
 		{
 			get { return State.Rotation; }

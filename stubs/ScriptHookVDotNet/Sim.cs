@@ -47,7 +47,7 @@ namespace GTA
 		internal static int NextHandle;
 		internal static Ped PlayerPed;
 		internal static Player Player;
-		internal static bool Aiming, Shooting, Combat, Arrested, Jacked, Dead;
+		internal static bool Aiming, Shooting, Combat, Arrested, Dead;
 		internal static Entity Target;
 		internal static int WantedLevel, Money, MaxArmour;
 
@@ -86,7 +86,7 @@ namespace GTA
 			Disabled = new HashSet<int>();
 			Entities = new SortedDictionary<int, Entity>();
 			NextHandle = 1;
-			Aiming = Shooting = Combat = Arrested = Jacked = Dead = false;
+			Aiming = Shooting = Combat = Arrested = Dead = false;
 			Target = null;
 			WantedLevel = Money = 0;
 			MaxArmour = 100;
@@ -144,7 +144,6 @@ namespace GTA
 			Previous = new Dictionary<int, float>(Pressed);
 			LastScreen = Screen;
 			LastFrameEffects = FrameEffects;
-			Jacked = false;
 			Arrested = false;
 			Advance(FrameSeconds * 1000.0 * TimeScale);
 		}
@@ -443,14 +442,14 @@ namespace GTA
 				case "RESET_PED_RAGDOLL_TIMER": if (P(0).IsRagdoll) Ragdoll(P(0), System.Math.Max(1000, P(0).ragdollUntil - GameTime)); return null;
 				case "IS_PED_RUNNING": return P(0) != null && P(0).vehicle == null && P(0).velocity.Length() > 3f;
 				case "IS_PED_DOING_DRIVEBY": return P(0) != null && P(0).vehicle != null && P(0) == PlayerPed && Aiming;
-				case "IS_PED_BEING_JACKED": return P(0) == PlayerPed && Jacked;
+				case "IS_ENTITY_DEAD": return E(0) != null && E(0).IsDead;
 				case "IS_PLAYER_BEING_ARRESTED": return Arrested;
 				// The stand-in's tasks carry no game task numbers, so none reads as active.
 				case "GET_IS_TASK_ACTIVE": return false;
-				case "TASK_GO_TO_ENTITY":
+				case "TASK_FOLLOW_TO_OFFSET_OF_ENTITY":
 				{
 					Ped ped = P(0);
-					ped.Task.Start("GoToEntity " + E(1));
+					ped.Task.Start("FollowToOffsetOfEntity " + E(1));
 					ped.followTarget = E(1);
 					return null;
 				}

@@ -58,7 +58,7 @@ namespace CalbeTra
                 {
                     // CoreScript itself also matches, so one plain base instance is created too.
                     // Each match needs a public parameterless constructor for Activator.
-                    if (type.IsClass && !type.IsNotPublic && typeof(CoreScript).IsAssignableFrom(type))
+                    if (type.IsClass && !type.IsAbstract && !type.IsNotPublic && typeof(CoreScript).IsAssignableFrom(type))
                     {
                         Debug.Log("Loading EVTARIA Mod : " + type);
                         list.Add(Activator.CreateInstance(type) as CoreScript);

@@ -47,7 +47,7 @@ namespace CalbeTra
             Function.Call(Hash.SET_DEBUG_LINES_AND_SPHERES_DRAWING_ACTIVE, 1);
 
             Function.Call(Hash.DRAW_RECT,
-                              center.X, center.Y, center.Z,
+                              center.X, center.Y,
                               width, height, (int)color.R, (int)color.G, (int)color.B, (int)color.A);
         }
 

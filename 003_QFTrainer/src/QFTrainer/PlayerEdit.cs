@@ -4,7 +4,7 @@
  * the model and sets requestingPlayer; a later Update swaps the model once it has loaded and, if
  * asked, randomises clothing. Settings the game keeps by itself (invincibility, noise, swim and
  * run multipliers) carry an ...Updated flag so that Update writes the default once when the toggle
- * goes off. Update also switches back to Franklin when another model is being jacked or arrested.
+ * goes off. Update also switches back to Franklin when another model is dead or being arrested.
  */
 using GTA;
 using GTA.Math;
@@ -187,10 +187,10 @@ namespace QFTrainer
                 Function.Call(Hash.SET_MODEL_AS_NO_LONGER_NEEDED, requestingPlayerHash);
             }
 
-            // Runs before the existence check: a jacked or arrested ped that is not one of the
+            // Runs before the existence check: a dead or arrested ped that is not one of the
             // three main characters waits a second and then queues Franklin without randomising,
             // with the swap itself done on a later Update.
-            if (Function.Call<bool>(Hash.IS_PED_BEING_JACKED, Game.Player.Character) || Function.Call<bool>(Hash.IS_PLAYER_BEING_ARRESTED, Game.Player, true))
+            if (Function.Call<bool>(Hash.IS_ENTITY_DEAD, Game.Player.Character) || Function.Call<bool>(Hash.IS_PLAYER_BEING_ARRESTED, Game.Player, true))
                 if (Game.Player.Character.Model != PedHash.Franklin
                     && Game.Player.Character.Model != PedHash.Trevor
                     && Game.Player.Character.Model != PedHash.Michael)

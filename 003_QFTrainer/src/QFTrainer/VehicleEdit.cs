@@ -328,6 +328,8 @@ namespace QFTrainer
             if (wrapInSpawn)
             {
                 Vehicle v = World.CreateVehicle(vehicleHash, spawnPos, Game.Player.Character.Heading);
+                // A model that fails to load or spawn gives no vehicle.
+                if (v == null) return;
                 (v as Entity).MarkAsNoLongerNeeded();
                 Function.Call(Hash.SET_PED_INTO_VEHICLE, Game.Player.Character, v, -1);
                 // Shows the model's display name as confirmation of what was spawned.
@@ -338,6 +340,7 @@ namespace QFTrainer
                 // No heading is passed here, so the vehicle uses the default orientation rather
                 // than the player's.
                 Vehicle v = World.CreateVehicle(vehicleHash, spawnPos);
+                if (v == null) return;
                 (v as Entity).MarkAsNoLongerNeeded();
             }
         }
@@ -346,8 +349,10 @@ namespace QFTrainer
         void ToggleGodMode(bool b) // Godmode
         {
             // Setting Active from both flags keeps the script active while either feature is on.
-            // Turning god mode off while speed boost stays on leaves Active true.
+            // Turning god mode off while speed boost stays on leaves Active true; turning it off
+            // updates once first, so the current vehicle loses its invincibility and proofs.
             godModeOn = b;
+            if (!godModeOn) Update(0f);
             Active = godModeOn || speedBoost;
             MainMenu.ShowStatusText("Vehicle Indestructible", godModeOn);
         }

@@ -170,7 +170,7 @@ namespace QFTrainer
 
             // The parachute is also handed over through the delayed-give native, with an ammo
             // count of 1.
-            Function.Call(Hash.GIVE_DELAYED_WEAPON_TO_PED, Game.Player, (uint)WeaponHash.Parachute, 1, 0);
+            Function.Call(Hash.GIVE_DELAYED_WEAPON_TO_PED, Game.Player.Character, (uint)WeaponHash.Parachute, 1, 0);
 
             CalbeTra.ModMenu.MainMenu.ShowStatusText("All weapons added.");
         }

@@ -133,10 +133,13 @@ namespace QFTrainer
                 new QFMenuToggle("Enabled When Aiming", "Hold JUMP to temporarily goto real time during aiming", sloMoAiming, (b) =>
                 {
                     sloMoAiming = b;
+                    // Update no longer sets the time scale once both are off, so it goes back here.
+                    if (!sloMoAiming && !sloMoRagdoll) Core.TimeScale = 1.0f;
                 }),
                 new QFMenuToggle("Enabled When Ragdoll", "Hold JUMP to temporarily goto real time during ragdoll", sloMoRagdoll, (b) =>
                 {
                     sloMoRagdoll = b;
+                    if (!sloMoAiming && !sloMoRagdoll) Core.TimeScale = 1.0f;
                 }) 
 
                 );

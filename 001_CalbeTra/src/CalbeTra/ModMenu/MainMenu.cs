@@ -93,6 +93,11 @@ namespace CalbeTra.ModMenu
         static Menu multipageMenu;
 
         /// <summary>
+        /// How many menus are open while the multi-page menu is on top.
+        /// </summary>
+        static int multipageDepth;
+
+        /// <summary>
         /// All the items for the current multi-page menu.
         /// </summary>
         static IMenuItem[] allMultipageItems;
@@ -301,7 +306,7 @@ namespace CalbeTra.ModMenu
 
 
                 // We're a multipage menu so we enable left/right keys for page changes.
-                if (multipageMenu != null)
+                if (multipageMenu != null && View.ActiveMenus == multipageDepth)
                 {
                     if (Input.GetButtonDown(Control.MenuRight))
                     {
@@ -406,12 +411,13 @@ namespace CalbeTra.ModMenu
 
                 if (Input.GetDisabledButtonUp(Control.PhoneCancel))
                 {
-                    // Any back press leaves multi-page mode, whichever menu was popped, so
-                    // left/right return to changing item values.
+                    // Backing out of the multi-page menu leaves multi-page mode, so left/right
+                    // return to changing item values; backing out of a menu opened from one of
+                    // its items returns to it.
                     View.HandleBack();
 
-                    // Unset our multipage menu if it is set.
-                    multipageMenu = null;
+                    // Unset our multipage menu once it is popped.
+                    if (View.ActiveMenus < multipageDepth) multipageMenu = null;
                 }
 
                 // Only hides the menu. The stack is kept, so the next tap reopens where the player
@@ -738,6 +744,7 @@ namespace CalbeTra.ModMenu
             
             // Add this menu to the viewport.
             View.AddMenu(multipageMenu);
+            multipageDepth = View.ActiveMenus;
         }
 
         /// <summary>

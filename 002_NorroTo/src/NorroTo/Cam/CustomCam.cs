@@ -170,6 +170,7 @@ namespace NorroTo.Cam
                     {
                         // Turning off clears any filter applied while the camera was active.
                         Function.Call(Hash.RENDER_SCRIPT_CAMS, false);
+                        photoModeCam.Destroy();
                         Function.Call(Hash.CLEAR_TIMECYCLE_MODIFIER, 1, 0, 3, 0);
                     }
                 });

@@ -60,8 +60,8 @@ namespace NorroTo.Cam
                 oldschoolCam = new Camera(camHandle);
                 oldschoolCam.Position = Game.Player.Character.Position + new Vector3(0, 0, 5);
 
-                // Attaches to the handle captured from the current rendering camera.
-                Function.Call(Hash.ATTACH_CAM_TO_PED_BONE, oldschoolCam.Handle, defaultCamHandle, 1f, true, true);
+                // Blends in from the handle captured from the current rendering camera.
+                Function.Call(Hash.SET_CAM_ACTIVE_WITH_INTERP, oldschoolCam.Handle, defaultCamHandle, 1f, true, true);
                 World.RenderingCamera = oldschoolCam;
 
                 Function.Call(Hash.SET_FIRST_PERSON_SHOOTER_CAMERA_HEADING_THIS_UPDATE, true);
@@ -70,6 +70,7 @@ namespace NorroTo.Cam
             {
                 // Restore camera to how it should be
                 Function.Call(Hash.RENDER_SCRIPT_CAMS, false);
+                oldschoolCam.Destroy();
                 Function.Call(Hash.CLEAR_TIMECYCLE_MODIFIER, 1, 0, 3, 0);
                 Function.Call(Hash.NETWORK_SET_IN_FREE_CAM_MODE);
             }
@@ -140,9 +141,8 @@ namespace NorroTo.Cam
                     newtruepos.Y = (float)((double)aimPos.X * Math.Sin(angle) + (double)aimPos.Y * Math.Cos(angle));
                 }
 
-                // Heading mixes the X of the rotate-rotated vector with the Y of the 45-degree
-                // one.
-                aimHeading = (float)(180f / Math.PI * -Math.Atan2(newtruepos.X, truepos.Y));
+                // Heading of the aim vector turned by rotate.
+                aimHeading = (float)(180f / Math.PI * -Math.Atan2(newtruepos.X, newtruepos.Y));
 
                 Game.Player.Character.Heading = aimHeading;
             }

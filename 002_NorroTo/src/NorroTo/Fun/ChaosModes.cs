@@ -128,7 +128,7 @@ namespace NorroTo.Fun
             Vehicle[] vehicleArray = World.GetNearbyVehicles(Game.Player.Character, ForceRange);
             foreach (Vehicle v in vehicleArray)
             {
-                Function.Call(Hash.SET_VEHICLE_FORWARD_SPEED, v, true);
+                Function.Call(Hash.SET_VEHICLE_ENGINE_ON, v, true);
                 foreach (VehicleSeat i in Enum.GetValues(typeof(VehicleSeat)))
                 {
                     Ped pedOnSeat = v.GetPedOnSeat(i);

@@ -62,9 +62,9 @@ namespace NorroTo.Fun
             {
                 Active = b;
 
-                // Random cops and incidents are passed the toggle state in each direction.
+                // Random cops and random events are passed the toggle state in each direction.
                 Function.Call(Hash.CREATE_RANDOM_COPS, Active);
-                Function.Call(Hash.CREATE_INCIDENT_WITH_ENTITY, Active);
+                Function.Call(Hash.SET_RANDOM_EVENT_FLAG, Active);
 
                 if (Active)
                 {
@@ -74,6 +74,8 @@ namespace NorroTo.Fun
                 }
                 else
                 {
+                    Function.Call(Hash.SET_RIOT_MODE_ENABLED, false);
+
                     // On switch-off the player's tasks are cleared only if they are playing a
                     // party clip, so other actions are not interrupted.
                     bool wasInAnim = false;

@@ -50,7 +50,7 @@ namespace NorroTo.PlayerMods
                         followingPed = closestPed;
                         // Returning here stops the cancel check below from seeing the same press
                         // and clearing the task at once.
-                        Function.Call(Hash.TASK_GO_TO_ENTITY, Game.Player.Character, closestPed, 0, -1.5f, 0f, 2.0f, -1, 0f, 1);
+                        Function.Call(Hash.TASK_FOLLOW_TO_OFFSET_OF_ENTITY, Game.Player.Character, closestPed, 0, -1.5f, 0f, 2.0f, -1, 0f, 1);
                         return;
                     }
                 }

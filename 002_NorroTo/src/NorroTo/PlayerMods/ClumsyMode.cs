@@ -30,6 +30,8 @@ namespace NorroTo.PlayerMods
             Debug.Log("Running start method on clumsymode");
             MainMenu.AddSubMenuItem("Fun Stuff", "Some silly and fun player mods", "Player Mods", 0, new QFMenuToggle("Clumsy Mode", "Makes Player randomly trip over, watch those kerbs :)", clumsyModeOn, delegate(bool b) {
                 clumsyModeOn = b;
+                // Switching off stops the tripping the flag set while the mode was on.
+                if (!clumsyModeOn) Function.Call(Hash.SET_PED_RAGDOLL_ON_COLLISION, Game.Player.Character, false);
                 Active = clumsyModeOn || drunkModeOn;
                 MainMenu.ShowStatusText("Clumsy Mode", clumsyModeOn);
             }));
@@ -79,7 +81,7 @@ namespace NorroTo.PlayerMods
                 // The ragdoll timer is reset only when the player is not running, doing a drive-by
                 // or holding Sprint, so holding Sprint lets a fall end.
                 if( ! Function.Call<bool>(Hash.IS_PED_RUNNING, Game.Player.Character) &&  
-                    ! Function.Call<bool>(Hash.IS_PED_DOING_DRIVEBY, Game.Player, true) &&
+                    ! Function.Call<bool>(Hash.IS_PED_DOING_DRIVEBY, Game.Player.Character, true) &&
                     ! Input.GetButton(CalbeTra.Control.Sprint))
                 {
                     Function.Call(Hash.RESET_PED_RAGDOLL_TIMER, Game.Player.Character);

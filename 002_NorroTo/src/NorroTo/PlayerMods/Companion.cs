@@ -40,8 +40,8 @@ namespace NorroTo.PlayerMods
                 World.SetRelationshipBetweenGroups(Relationship.Companion, Game.Player.Character.RelationshipGroup, group2);
             }
 
-            // The fixed group id is reused across spawns; the group is created only when absent.
-            if (!Function.Call<bool>(Hash.DOES_GROUP_EXIST, groupId))
+            // The group made by the first spawn is reused; it is created only when absent.
+            if (!Function.Call<bool>(Hash.DOES_GROUP_EXIST, groupHash))
             {
                 groupHash = Function.Call<int>(Hash.CREATE_GROUP, groupId);
             }
@@ -87,13 +87,13 @@ namespace NorroTo.PlayerMods
         /// </summary>
         public override void Update(float dt)
         {
-            // Follows the player only when nobody is fighting, the companion is not boarding a
-            // vehicle and task 15 is not active; otherwise the branches below pick fight, enter or
-            // leave.
+            // Follows the player only when nobody is fighting, neither is in or boarding a vehicle
+            // and task 15 is not active; otherwise the branches below pick fight, enter or leave.
             if (!Game.Player.Character.IsInCombat && !Game.Player.Character.IsInMeleeCombat && !companion.IsInCombat && !companion.IsGettingIntoAVehicle 
+                && !Game.Player.Character.IsInVehicle() && !companion.IsInVehicle()
                 && !Function.Call<bool>(Hash.GET_IS_TASK_ACTIVE, companion, 15))
             {
-                Function.Call(Hash.TASK_GO_TO_ENTITY, companion, Game.Player.Character, 1f, -0.2f, 0f, 2.0f, -1, 0f, 1);
+                Function.Call(Hash.TASK_FOLLOW_TO_OFFSET_OF_ENTITY, companion, Game.Player.Character, 1f, -0.2f, 0f, 2.0f, -1, 0f, 1);
             }
             else if (Game.Player.Character.IsInCombat || Game.Player.Character.IsInMeleeCombat)
             {

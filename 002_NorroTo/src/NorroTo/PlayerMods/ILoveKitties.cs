@@ -46,14 +46,14 @@ namespace NorroTo.PlayerMods
                 World.SetRelationshipBetweenGroups(Relationship.Companion, Game.Player.Character.RelationshipGroup, group2);
             }
 
-            if (!Function.Call<bool>(Hash.DOES_GROUP_EXIST, groupId))
+            if (!Function.Call<bool>(Hash.DOES_GROUP_EXIST, groupHash))
             {
                 groupHash = Function.Call<int>(Hash.CREATE_GROUP, groupId);
             }
 
             // Waits frame by frame for the cat model to load; this blocks the script until the
             // request completes.
-            while (!model.IsLoaded && !model.IsInCdImage)
+            while (!model.IsLoaded && model.IsInCdImage)
             {
                 model.Request();
                 Script.Wait(0);
@@ -83,12 +83,11 @@ namespace NorroTo.PlayerMods
 
                 cat.MarkAsNoLongerNeeded();
                 cat.RelationshipGroup = group2;
-                // The player is set as leader on every iteration; all cats join the same fixed-id
-                // group.
+                // The player is set as leader on every iteration; all cats join the same group.
                 Function.Call(Hash.SET_PED_AS_GROUP_LEADER, Game.Player.Character, groupHash);
                 Function.Call(Hash.SET_PED_AS_GROUP_MEMBER, cat, groupHash);
 
-                Function.Call(Hash.TASK_GO_TO_ENTITY, cat, Game.Player.Character, 1f, -0.2f, 0f, 2.0f, -1, 0f, 1);
+                Function.Call(Hash.TASK_FOLLOW_TO_OFFSET_OF_ENTITY, cat, Game.Player.Character, 1f, -0.2f, 0f, 2.0f, -1, 0f, 1);
             }
         }
     }

@@ -195,10 +195,10 @@ namespace NorroTo.Weapons
                         #endregion
 
                         Vector3 targetDirection = CalbeTra.Vector3X.ToDirection(Function.Call<Vector3>(Hash.GET_GAMEPLAY_CAM_ROT, 0));
-                        // Keeps controls 19 and 172 enabled while holding, since the distance
-                        // buttons below are read as disabled buttons.
-                        Function.Call(Hash.ENABLE_CONTROL_ACTION, 0, 19, 1);
-                        Function.Call(Hash.ENABLE_CONTROL_ACTION, 0, 172, 1);
+                        // Disables controls 19 and 172 while holding, so the wheel and phone stay
+                        // shut; the distance buttons below are read as disabled buttons.
+                        Function.Call(Hash.DISABLE_CONTROL_ACTION, 0, 19, 1);
+                        Function.Call(Hash.DISABLE_CONTROL_ACTION, 0, 172, 1);
 
                         if (CalbeTra.Input.GetDisabledButton(CalbeTra.Control.CharSwap))
                         {

@@ -41,7 +41,9 @@ namespace NorroTo.Weapons
             // Spawns 2.2 ahead of the player and 0.5 lower, which keeps the new ped clear of the
             // shooter.
             Ped p = World.CreatePed(new Model(pedsToUse[CalbeTra.Random.Range(0,pedsToUse.Length)]), Game.Player.Character.Position + Game.Player.Character.ForwardVector * 2.2f - new Vector3(0f, 0f, 0.5f));
-            Function.Call(Hash.SET_PED_TO_RAGDOLL, p, true);
+            // A model that fails to load or spawn gives no ped, and this shot fires none.
+            if (p == null) return;
+            Function.Call(Hash.SET_ENTITY_COLLISION, p, true);
             p.Rotation = playerCharacterRotation + new Vector3(ShootForce, 0f, 0f);
             p.MarkAsNoLongerNeeded();
             p.AlwaysDiesOnLowHealth = true;

@@ -34,12 +34,12 @@ namespace CalbeTra.ModMenu.Components
 		{
 			get
 			{
-				return currentIncrement * increment;
+				return min + currentIncrement * increment;
 			}
 
 			set
 			{
-				this.currentIncrement = (int)(value / increment);
+				this.currentIncrement = (int)((value - min) / increment);
 				if (this.percentageFill != null)
 				{
 					percentageFill.Size = new Size((int) (this.maxSize.Width * this.NormalizedValue), this.maxSize.Height - 1);
@@ -82,7 +82,7 @@ namespace CalbeTra.ModMenu.Components
 			Point fillOrigin = topLeftOrigin;
 			fillOrigin.Offset(0, 1);
 
-			this.percentageFill = new UIRectangle(fillOrigin, new Size((int)(this.maxSize.Width * this.NormalizedValue), this.maxSize.Height),
+			this.percentageFill = new UIRectangle(fillOrigin, new Size((int)(this.maxSize.Width * this.NormalizedValue), this.maxSize.Height - 1),
 				Color.FromArgb(90, 0, 168, 255));
 
 			Point textOrigin;
@@ -179,6 +179,9 @@ namespace CalbeTra.ModMenu.Components
 
 		public virtual void UpdateText()
 		{
+			if (this.label == null)
+				return;
+
 			// Concatenating the float uses the current culture, so the decimal separator may be a
 			// comma.
 			label.Caption = Caption + " :  ~r~" + (min + (increment * currentIncrement)) + postfix;

@@ -78,7 +78,7 @@ namespace CalbeTra.ModMenu.Components
 			Point fillOrigin = topLeftOrigin;
 			fillOrigin.Offset(0, 1);
 
-			this.percentageFill = new UIRectangle(fillOrigin, new Size((int)(this.maxSize.Width * this.NormalizedValue), this.maxSize.Height),
+			this.percentageFill = new UIRectangle(fillOrigin, new Size((int)(this.maxSize.Width * this.NormalizedValue), this.maxSize.Height - 1),
 				Color.FromArgb(90, 0, 168, 255));
 
 			Point textOrigin;
@@ -174,6 +174,9 @@ namespace CalbeTra.ModMenu.Components
 
 	    public virtual void UpdateText()
 		{
+			if (this.label == null)
+				return;
+
 			// ~r~ is a game text colour token. It colours the value and postfix.
 			this.label.Caption = Caption + " :  ~r~" + labels[currentIndex] + postfix;
 		}
