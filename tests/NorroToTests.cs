@@ -33,7 +33,6 @@ namespace Tests
             Assert.Contains("SET_PED_CAN_RAGDOLL_FROM_PLAYER_IMPACT(ped#1, true)", Play.Calls);
             play.Run("ragdoll on", "frames 2", "ragdoll off", "frames 20");
             Assert.DoesNotContain("SET_PED_RAGDOLL_ON_COLLISION", Play.Calls);
-            play.Run("seconds 0.5");
             play.Menu("Clumsy Mode");
             Assert.Equal("false", Play.Player.Flags["PED_RAGDOLL_ON_COLLISION"]);
         }
