@@ -9,8 +9,8 @@ namespace CalbeTra
         /// <summary>
         /// About 57.2958 degrees per radian.
         /// </summary>
-        public const float RadToDeg = (float)180 / (float)System.Math.PI;
-        public const float DegToRad = (float)System.Math.PI / (float)180;
+        public const float RadToDeg = 180f / (float)System.Math.PI;
+        public const float DegToRad = (float)System.Math.PI / 180f;
 
         public static float Lerp(float start, float end, float percent)
         {

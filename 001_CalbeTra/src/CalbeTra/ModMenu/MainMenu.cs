@@ -6,7 +6,6 @@ using GTA;
 using GTA.Math;
 using GTA.Native;
 using CalbeTra.ModMenu.Components;
-using RageNative = GTA.Native;
 
 namespace CalbeTra.ModMenu
 {
@@ -239,15 +238,15 @@ namespace CalbeTra.ModMenu
                 
                 playerControl = false;
                 // Disable menu control:
-                foreach(Control control in disableControls) RageNative.Function.Call(Hash.DISABLE_CONTROL_ACTION, 0, (int)control, true);
-                RageNative.Function.Call((Hash)0xF5A2C681787E579D, 0f, 0f, 0f, 0f);
+                foreach(Control control in disableControls) Function.Call(Hash.DISABLE_CONTROL_ACTION, 0, (int)control, true);
+                Function.Call((Hash)0xF5A2C681787E579D, 0f, 0f, 0f, 0f);
                 // Called with false in the closed branch once the menu is gone.
-                RageNative.Function.Call((Hash)0x6F1554B0CC2089FA, true);
-                RageNative.Function.Call(Hash.DISPLAY_RADAR, false);
+                Function.Call((Hash)0x6F1554B0CC2089FA, true);
+                Function.Call(Hash.DISPLAY_RADAR, false);
 
                 // When all menus close on death or arrest, the next frame takes the closed branch
                 // and restores the radar.
-                if (!Game.Player.IsAlive || RageNative.Function.Call<bool>(RageNative.Hash.IS_PLAYER_BEING_ARRESTED, Game.Player, true))
+                if (!Game.Player.IsAlive || Function.Call<bool>(Hash.IS_PLAYER_BEING_ARRESTED, Game.Player, true))
                 {
                     View.CloseAllMenus();
                     multipageMenu = null;
@@ -455,8 +454,8 @@ namespace CalbeTra.ModMenu
                 if (!playerControl)
                 {
                     playerControl = true;
-                    RageNative.Function.Call(Hash.DISPLAY_RADAR, true);
-                    RageNative.Function.Call((Hash)0x6F1554B0CC2089FA, false);
+                    Function.Call(Hash.DISPLAY_RADAR, true);
+                    Function.Call((Hash)0x6F1554B0CC2089FA, false);
                 }
             }
         }

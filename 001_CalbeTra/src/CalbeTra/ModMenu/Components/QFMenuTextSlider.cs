@@ -52,7 +52,7 @@ namespace CalbeTra.ModMenu.Components
 		/// The fill fraction is index / (count - 1). For example, index 2 of 5 labels gives 2/4 =
 		/// 0.5.
 		/// </summary>
-		public float NormalizedValue { get { return (float)this.currentIndex / (float)(this.labels.Length - 1); } }
+		public float NormalizedValue { get { return (float)this.currentIndex / (this.labels.Length - 1); } }
 
         /// <summary>
         /// Appended after the displayed value, ie. a dollar sign

@@ -51,7 +51,7 @@ namespace CalbeTra.ModMenu.Components
 				return;
 
 			// 1440 minutes is one whole day, which hh:mm shows as 00:00.
-			TimeSpan t = TimeSpan.FromMinutes((double)this.Value);
+			TimeSpan t = TimeSpan.FromMinutes(this.Value);
 			string displayHour = t.ToString(@"hh\:mm");
 		    label.Caption = Caption + " :  ~r~" + displayHour;
 		}
