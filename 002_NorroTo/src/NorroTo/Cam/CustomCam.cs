@@ -175,7 +175,7 @@ namespace NorroTo.Cam
                     }
                 });
 
-            QFMenuSlider Intensity_Slider = new QFMenuSlider("Effect Intensity", "Change the amount of the selected image effect", (f) => 
+            QFMenuSlider intensitySlider = new QFMenuSlider("Effect Intensity", "Change the amount of the selected image effect", (f) => 
             {
                 // Slider range 1 to 100 maps to a strength of 0.01 to 1.0; the default 75 gives
                 // 0.75.
@@ -187,7 +187,7 @@ namespace NorroTo.Cam
                 selectedFilter = i;
 
                 Function.Call(Hash.SET_TIMECYCLE_MODIFIER, filters[selectedFilter]);
-            }, filters), Intensity_Slider);
+            }, filters), intensitySlider);
         }
 
         /// <summary>
@@ -206,12 +206,12 @@ namespace NorroTo.Cam
             // Position & Direction of the camera
             Vector3 currentPos = photoModeCam.Position;
             // Converts the Euler rotation to a facing direction used for the movement basis below.
-            Vector3 rotation = Vector3X.ToDirection(photoModeCam.Rotation);
+            Vector3 direction = Vector3X.ToDirection(photoModeCam.Rotation);
 
             // Cross product directly left/right of direction ( perpendicular )
-            Vector3 camLeft = Vector3.Cross(rotation, Vector3.WorldUp);
+            Vector3 camLeft = Vector3.Cross(direction, Vector3.WorldUp);
             // Cross product directly forward/backward of direction ( perpendicular )
-            Vector3 camHorizontal = Vector3.Cross(rotation, camLeft);
+            Vector3 camHorizontal = Vector3.Cross(direction, camLeft);
 
             // Allow the camera to Zoom
             currentPos += camHorizontal * Input.GetDisabledAxis(Control.Aim) * Speed * dt;
@@ -219,7 +219,7 @@ namespace NorroTo.Cam
             currentPos -= camHorizontal * Input.GetDisabledAxis(Control.Fire) * Speed * dt;
 
             // Move the camera relative to where we're facing.
-            currentPos -= rotation * ZOffset;
+            currentPos -= direction * ZOffset;
             currentPos += camLeft * XOffset;
 
             // Rotate camera with disabled control inputs

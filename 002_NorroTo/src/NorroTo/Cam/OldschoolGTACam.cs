@@ -125,24 +125,16 @@ namespace NorroTo.Cam
 
                 Debug.DrawLine(Game.Player.Character.Position + new Vector3(0f, 0f, 0.2f), targetPos, Color.FromArgb(128, 0, 220, 0));
 
-                Vector3 truepos = aimPos;
-         
-                Vector3 newtruepos = aimPos;
-
-                // Rotates the aim vector by 45 degrees in the ground plane.
-                truepos.X = (float)((double)aimPos.X * Math.Cos(45.0*(Math.PI/180.0)) - (double)aimPos.Y * Math.Sin(45.0 * (Math.PI / 180.0)));
-                truepos.Y = (float)((double)aimPos.X * Math.Sin(45.0 * (Math.PI / 180.0)) + (double)aimPos.Y * Math.Cos(45.0 * (Math.PI / 180.0)));
+                Vector3 rotatedAim = aimPos;
                 {
-                    newtruepos = aimPos;
-
-                    // rotate stays 0, so newtruepos equals aimPos unless rotate is changed.
+                    // rotate stays 0, so rotatedAim equals aimPos unless rotate is changed.
                     float angle = rotate * (float)(Math.PI / 180.0f);
-                    newtruepos.X = (float)((double)aimPos.X * Math.Cos(angle) - (double)aimPos.Y * Math.Sin(angle));
-                    newtruepos.Y = (float)((double)aimPos.X * Math.Sin(angle) + (double)aimPos.Y * Math.Cos(angle));
+                    rotatedAim.X = (float)(aimPos.X * Math.Cos(angle) - aimPos.Y * Math.Sin(angle));
+                    rotatedAim.Y = (float)(aimPos.X * Math.Sin(angle) + aimPos.Y * Math.Cos(angle));
                 }
 
                 // Heading of the aim vector turned by rotate.
-                aimHeading = (float)(180f / Math.PI * -Math.Atan2(newtruepos.X, newtruepos.Y));
+                aimHeading = (float)(180f / Math.PI * -Math.Atan2(rotatedAim.X, rotatedAim.Y));
 
                 Game.Player.Character.Heading = aimHeading;
             }

@@ -129,36 +129,36 @@ namespace NorroTo.Fun
             foreach (Vehicle v in vehicleArray)
             {
                 Function.Call(Hash.SET_VEHICLE_ENGINE_ON, v, true);
-                foreach (VehicleSeat i in Enum.GetValues(typeof(VehicleSeat)))
+                foreach (VehicleSeat seat in Enum.GetValues(typeof(VehicleSeat)))
                 {
-                    Ped pedOnSeat = v.GetPedOnSeat(i);
+                    Ped pedOnSeat = v.GetPedOnSeat(seat);
                     // Skips the player's ped so the player is not pulled out of their own vehicle.
                     if (pedOnSeat != null && pedOnSeat != Game.Player.Character)
                     {
                         pedOnSeat.Task.WarpOutOfVehicle(v);
                         Function.Call(Hash.SET_PED_TO_RAGDOLL, pedOnSeat, 0, 0, 10, false, false, false);
-                        Vector3 cutlassToPed = (Game.Player.Character.Position + new Vector3(0f, 0f, 4f)) - pedOnSeat.Position;
-                        cutlassToPed.Normalize();
-                        pedOnSeat.ApplyForce(cutlassToPed * CarForce);
+                        Vector3 pedToPlayer = (Game.Player.Character.Position + new Vector3(0f, 0f, 4f)) - pedOnSeat.Position;
+                        pedToPlayer.Normalize();
+                        pedOnSeat.ApplyForce(pedToPlayer * CarForce);
                     }
                 }
                 // Every door is opened on each vehicle in range.
-                foreach (VehicleDoor i2 in Enum.GetValues(typeof(VehicleDoor)))
+                foreach (VehicleDoor door in Enum.GetValues(typeof(VehicleDoor)))
                 {
-                    v.OpenDoor(i2, true, true);
+                    v.OpenDoor(door, true, true);
                 }
-                Vector3 cutlassToVehicle = (Game.Player.Character.Position + new Vector3(0f, 0f, 4f)) - v.Position;
-                cutlassToVehicle.Normalize();
+                Vector3 vehicleToPlayer = (Game.Player.Character.Position + new Vector3(0f, 0f, 4f)) - v.Position;
+                vehicleToPlayer.Normalize();
                 // CarForce is used for peds as well as vehicles, so PedForce has no effect.
-                v.ApplyForce(cutlassToVehicle * CarForce);
+                v.ApplyForce(vehicleToPlayer * CarForce);
             }
             Ped[] pedArray = World.GetNearbyPeds(Game.Player.Character, ForceRange);
             foreach (Ped p in pedArray)
             {
                 Function.Call(Hash.SET_PED_TO_RAGDOLL, p, 0, 0, 10, false, false, false);
-                Vector3 cutlassToPed2 = (Game.Player.Character.Position + new Vector3(0f, 0f, 4f)) - p.Position;
-                cutlassToPed2.Normalize();
-                p.ApplyForce(cutlassToPed2 * CarForce);
+                Vector3 pedToPlayer = (Game.Player.Character.Position + new Vector3(0f, 0f, 4f)) - p.Position;
+                pedToPlayer.Normalize();
+                p.ApplyForce(pedToPlayer * CarForce);
             }
         }
     }

@@ -16,11 +16,11 @@ namespace NorroTo.PlayerMods
             WeaponHash.AssaultSMG
         };
 
-        int group2 = 0;
+        int relationshipGroup = 0;
         Ped companion;
 
         int groupId = 9929921;
-        int groupHash;
+        int groupHandle;
 
         public Companion()
         {
@@ -34,16 +34,16 @@ namespace NorroTo.PlayerMods
         {
             // Zero marks the relationship group as not yet created, so it is added and set to
             // Companion only once.
-            if (group2 == 0)
+            if (relationshipGroup == 0)
             {
-                group2 = World.AddRelationshipGroup("QFSpawnedPlayerCompanion");
-                World.SetRelationshipBetweenGroups(Relationship.Companion, Game.Player.Character.RelationshipGroup, group2);
+                relationshipGroup = World.AddRelationshipGroup("QFSpawnedPlayerCompanion");
+                World.SetRelationshipBetweenGroups(Relationship.Companion, Game.Player.Character.RelationshipGroup, relationshipGroup);
             }
 
             // The group made by the first spawn is reused; it is created only when absent.
-            if (!Function.Call<bool>(Hash.DOES_GROUP_EXIST, groupHash))
+            if (!Function.Call<bool>(Hash.DOES_GROUP_EXIST, groupHandle))
             {
-                groupHash = Function.Call<int>(Hash.CREATE_GROUP, groupId);
+                groupHandle = Function.Call<int>(Hash.CREATE_GROUP, groupId);
             }
 
             if (companion != null)
@@ -62,11 +62,11 @@ namespace NorroTo.PlayerMods
             {
                 for (int j = 0; j < 100; j++)
                 {
-                    var r1 = Random.Range(0, 10);
-                    var r2 = Random.Range(0, 10);
+                    var drawable = Random.Range(0, 10);
+                    var texture = Random.Range(0, 10);
 
-                    if (!Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, companion, i, r1, r2)) continue;
-                    Function.Call(Hash.SET_PED_COMPONENT_VARIATION, companion, i, r1, r2, 0);
+                    if (!Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, companion, i, drawable, texture)) continue;
+                    Function.Call(Hash.SET_PED_COMPONENT_VARIATION, companion, i, drawable, texture, 0);
                     break;
                 }
             }
@@ -74,9 +74,9 @@ namespace NorroTo.PlayerMods
             // Marked as no longer needed, so the game may remove the ped; the reference is still
             // used each frame.
             companion.MarkAsNoLongerNeeded();
-            companion.RelationshipGroup = group2;
-            Function.Call(Hash.SET_PED_AS_GROUP_LEADER, Game.Player.Character, groupHash);
-            Function.Call(Hash.SET_PED_AS_GROUP_MEMBER, companion, groupHash);
+            companion.RelationshipGroup = relationshipGroup;
+            Function.Call(Hash.SET_PED_AS_GROUP_LEADER, Game.Player.Character, groupHandle);
+            Function.Call(Hash.SET_PED_AS_GROUP_MEMBER, companion, groupHandle);
 
             Active = true;
         }

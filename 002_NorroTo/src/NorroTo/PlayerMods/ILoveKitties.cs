@@ -10,9 +10,9 @@ namespace NorroTo.PlayerMods
     public class ILoveKitties : CoreScript
     {
         Model model = new Model(PedHash.Cat);
-        int group2 = 0;
+        int relationshipGroup = 0;
         const int groupId = 985439;
-        int groupHash;
+        int groupHandle;
         const int numOfKittiesPerSpawn = 12;
         List<Ped> spawnedKitties;
 
@@ -40,15 +40,15 @@ namespace NorroTo.PlayerMods
 
             spawnedKitties = new List<Ped>();
 
-            if (group2 == 0)
+            if (relationshipGroup == 0)
             {
-                group2 = World.AddRelationshipGroup("QFSpawnedKitties");
-                World.SetRelationshipBetweenGroups(Relationship.Companion, Game.Player.Character.RelationshipGroup, group2);
+                relationshipGroup = World.AddRelationshipGroup("QFSpawnedKitties");
+                World.SetRelationshipBetweenGroups(Relationship.Companion, Game.Player.Character.RelationshipGroup, relationshipGroup);
             }
 
-            if (!Function.Call<bool>(Hash.DOES_GROUP_EXIST, groupHash))
+            if (!Function.Call<bool>(Hash.DOES_GROUP_EXIST, groupHandle))
             {
-                groupHash = Function.Call<int>(Hash.CREATE_GROUP, groupId);
+                groupHandle = Function.Call<int>(Hash.CREATE_GROUP, groupId);
             }
 
             // Waits frame by frame for the cat model to load; this blocks the script until the
@@ -72,20 +72,20 @@ namespace NorroTo.PlayerMods
                 {
                     for (int k = 0; k < 100; k++)
                     {
-                        var r1 = Random.Range(0, 10);
-                        var r2 = Random.Range(0, 10);
+                        var drawable = Random.Range(0, 10);
+                        var texture = Random.Range(0, 10);
 
-                        if (!Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, cat, j, r1, r2)) continue;
-                        Function.Call(Hash.SET_PED_COMPONENT_VARIATION, cat, j, r1, r2, 0);
+                        if (!Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, cat, j, drawable, texture)) continue;
+                        Function.Call(Hash.SET_PED_COMPONENT_VARIATION, cat, j, drawable, texture, 0);
                         break;
                     }
                 }
 
                 cat.MarkAsNoLongerNeeded();
-                cat.RelationshipGroup = group2;
+                cat.RelationshipGroup = relationshipGroup;
                 // The player is set as leader on every iteration; all cats join the same group.
-                Function.Call(Hash.SET_PED_AS_GROUP_LEADER, Game.Player.Character, groupHash);
-                Function.Call(Hash.SET_PED_AS_GROUP_MEMBER, cat, groupHash);
+                Function.Call(Hash.SET_PED_AS_GROUP_LEADER, Game.Player.Character, groupHandle);
+                Function.Call(Hash.SET_PED_AS_GROUP_MEMBER, cat, groupHandle);
 
                 Function.Call(Hash.TASK_FOLLOW_TO_OFFSET_OF_ENTITY, cat, Game.Player.Character, 1f, -0.2f, 0f, 2.0f, -1, 0f, 1);
             }

@@ -21,21 +21,21 @@ namespace NorroTo.Weapons
         /// False while the grab is locked out after a throw or a grab; it is reset once fireTimer
         /// passes multishotDelay or aim is released.
         /// </summary>
-        private bool allowedEntity = true;
+        private bool grabAllowed = true;
 
         /// <summary>
         /// The menu slider keeps this between 10 and 90; it is divided by 100 before use, so it
-        /// scales diff1 by 0.1 to 0.9.
+        /// scales springGain by 0.1 to 0.9.
         /// </summary>
         public float attractionStrength = 45f;		//45, Range 10 - 90
 
         private Entity currentEntity;
         /// <summary>
-        /// diff1 is the spring gain toward the hold point and diff2 damps the per-frame movement;
-        /// both feed the force on line 185.
+        /// springGain pulls toward the hold point and damping resists the per-frame movement; both
+        /// feed the hold force in Update.
         /// </summary>
-        public float diff1 = 5;
-        public float diff2 = 20;
+        public float springGain = 5;
+        public float damping = 20;
 
         private Vector3 previous;
 
@@ -115,12 +115,12 @@ namespace NorroTo.Weapons
 
                     if (currentEntity == null)
                     {
-                        if (!allowedEntity)
+                        if (!grabAllowed)
                         {
                             fireTimer += Game.LastFrameTime;
                             if (fireTimer > multishotDelay)
                             {
-                                allowedEntity = true;
+                                grabAllowed = true;
                             }
                             return;
                         }
@@ -145,7 +145,7 @@ namespace NorroTo.Weapons
                         {
                             // Locks out further grabs now, so the same held entity is not
                             // re-targeted on the next frame.
-                            allowedEntity = false;
+                            grabAllowed = false;
                             distanceFromPlayer = defaultDistanceFromPlayer;
 
                             if (currentEntity is Ped)
@@ -154,24 +154,24 @@ namespace NorroTo.Weapons
                                 // cleared, so the player is never grabbed.
                                 if (currentEntity.Handle == GTA.Game.Player.Character.Handle)
                                 {
-                                    allowedEntity = true;
+                                    grabAllowed = true;
                                     currentEntity = null;
                                     return;
                                 }
 
-                                Ped pedentity = currentEntity as Ped;
-                                if (pedentity.IsInVehicle())
+                                Ped ped = currentEntity as Ped;
+                                if (ped.IsInVehicle())
                                 {
                                     // A ped in a vehicle is swapped for that vehicle, so the whole
                                     // car is held, not the driver.
-                                    Vehicle vehicle = Function.Call<Vehicle>(Hash.GET_VEHICLE_PED_IS_USING, pedentity);
+                                    Vehicle vehicle = Function.Call<Vehicle>(Hash.GET_VEHICLE_PED_IS_USING, ped);
                                     currentEntity = vehicle;
                                 }
                                 else
                                 {
                                     // A small upward push lifts a ped on foot off the ground at
                                     // the moment of grabbing.
-                                    pedentity.ApplyForce(new Vector3(0, 0, 10f));
+                                    ped.ApplyForce(new Vector3(0, 0, 10f));
                                 }
                             }
                             // Seeds the position used for the first hold-velocity estimate, so the
@@ -195,10 +195,10 @@ namespace NorroTo.Weapons
                         #endregion
 
                         Vector3 targetDirection = CalbeTra.Vector3X.ToDirection(Function.Call<Vector3>(Hash.GET_GAMEPLAY_CAM_ROT, 0));
-                        // Disables controls 19 and 172 while holding, so the wheel and phone stay
+                        // Disables CharSwap and PhoneUp while holding, so the wheel and phone stay
                         // shut; the distance buttons below are read as disabled buttons.
-                        Function.Call(Hash.DISABLE_CONTROL_ACTION, 0, 19, 1);
-                        Function.Call(Hash.DISABLE_CONTROL_ACTION, 0, 172, 1);
+                        CalbeTra.Input.DisableControl(CalbeTra.Control.CharSwap);
+                        CalbeTra.Input.DisableControl(CalbeTra.Control.PhoneUp);
 
                         if (CalbeTra.Input.GetDisabledButton(CalbeTra.Control.CharSwap))
                         {
@@ -228,7 +228,7 @@ namespace NorroTo.Weapons
                         Vector3 holdVelocity = currentEntity.Position - previous;
                         // Damped spring: with default values, 5 * 0.45 = 2.25 times the offset to
                         // the hold point, minus 20 times the last frame's movement.
-                        Vector3 force = (target - currentEntity.Position) * (diff1 * (attractionStrength / 100.0f)) - holdVelocity * diff2;
+                        Vector3 force = (target - currentEntity.Position) * (springGain * (attractionStrength / 100.0f)) - holdVelocity * damping;
 
                         currentEntity.ApplyForce(force);
                         // Must come after ApplyForce so the next frame's velocity estimate
@@ -240,7 +240,7 @@ namespace NorroTo.Weapons
                             fireTimer = 0.0f;
                             GTA.Game.Player.Character.Task.PlayAnimation("weapons@rifle@lo@rail_gun", "w_fire", 1f, 500, false, 1f);
                             GTA.Audio.PlaySoundFromEntity(GTA.Game.Player.Character, "Chopper_Destroyed", "FBI_HEIST_FIGHT_CHOPPER_SOUNDS");
-                            allowedEntity = false;
+                            grabAllowed = false;
                             // The throw adds to this frame's hold force; clearing currentEntity
                             // afterwards releases it and starts the lockout.
                             currentEntity.ApplyForce(targetDirection * shootForce);
@@ -255,11 +255,11 @@ namespace NorroTo.Weapons
                                     Script.Wait(0);
                             }
 
-                            Vector3 dir2 = target - Game.Player.Character.Position;
-                            dir2.Normalize();
+                            Vector3 toTarget = target - Game.Player.Character.Position;
+                            toTarget.Normalize();
                             // The impact effect is placed 0.1 back from the hold point toward the
                             // player.
-                            Vector3 pos = target - dir2 * 0.1f;
+                            Vector3 pos = target - toTarget * 0.1f;
                             Function.Call(Hash.USE_PARTICLE_FX_ASSET, "scr_martin1");
                             Function.Call(Hash.START_PARTICLE_FX_NON_LOOPED_AT_COORD, "scr_sol1_sniper_impact", pos.X, pos.Y, pos.Z, 0.0f, 0.0f, 0.0f, 1f, false, false, false);
                         #endregion
@@ -271,7 +271,7 @@ namespace NorroTo.Weapons
                     // Releasing aim drops the held entity and sets the timer to the delay, so the
                     // next aim can grab at once.
                     fireTimer = multishotDelay;
-                    allowedEntity = true;
+                    grabAllowed = true;
                     currentEntity = null;
                 }
             }

@@ -37,21 +37,21 @@ namespace NorroTo.Weapons
 
         private void Fire()
         {
-            Vector3 playerCharacterRotation = Function.Call<Vector3>(Hash.GET_GAMEPLAY_CAM_ROT, 0);
+            Vector3 cameraRotation = Function.Call<Vector3>(Hash.GET_GAMEPLAY_CAM_ROT, 0);
             // Spawns 2.2 ahead of the player and 0.5 lower, which keeps the new ped clear of the
             // shooter.
             Ped p = World.CreatePed(new Model(pedsToUse[CalbeTra.Random.Range(0,pedsToUse.Length)]), Game.Player.Character.Position + Game.Player.Character.ForwardVector * 2.2f - new Vector3(0f, 0f, 0.5f));
             // A model that fails to load or spawn gives no ped, and this shot fires none.
             if (p == null) return;
             Function.Call(Hash.SET_ENTITY_COLLISION, p, true);
-            p.Rotation = playerCharacterRotation + new Vector3(ShootForce, 0f, 0f);
+            p.Rotation = cameraRotation + new Vector3(ShootForce, 0f, 0f);
             p.MarkAsNoLongerNeeded();
             p.AlwaysDiesOnLowHealth = true;
-            p.Rotation = playerCharacterRotation;
+            p.Rotation = cameraRotation;
             Function.Call(Hash.SET_PED_TO_RAGDOLL, p, 0, 0, 10, false, false, false);
             // The launch follows the camera direction, not the character's facing, so peds go
             // where the player aims.
-            p.ApplyForce(Vector3X.ToDirection(playerCharacterRotation) * ShootForce);
+            p.ApplyForce(Vector3X.ToDirection(cameraRotation) * ShootForce);
         }
     }
 }
