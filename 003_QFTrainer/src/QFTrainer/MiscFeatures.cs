@@ -24,7 +24,7 @@ namespace QFTrainer
                     // the press does nothing.
                     if (Game.Player.Character.IsInVehicle())
                     {
-                        Function.Call((Hash)7916129512124750885L, new InputArgument[0]);
+                        Function.Call((Hash)0x6DDBBDD98E2E9C25);
                     }
                 }),
                 new QFMenuToggle("Hide HUD", "Toggles showing the radar / weapon display etc.", Active, delegate(bool b)
@@ -38,7 +38,7 @@ namespace QFTrainer
 
         public override void Update(float dt)
         {
-            Function.Call((Hash)8187532053442985248L, new InputArgument[0]);
+            Function.Call((Hash)0x719FF505F097FD20);
         }
     }
 }

@@ -56,10 +56,10 @@ namespace QFTrainer
 
                 new QFMenuButton("Reset Skin", "Reset to the default variant of the current selected model", ResetSkin),
 
-                new QFMenuSlider("Wetness Level", "The height of the wetness on the player model", new System.Action<float>(f =>
+                new QFMenuSlider("Wetness Level", "The height of the wetness on the player model", f =>
                 {
                     Game.Player.Character.WetnessHeight = f;
-                }), -1, 1, 0.05f, -1, 0),
+                }, -1, 1, 0.05f, -1, 0),
 
                 new QFMenuButton("Heal", "Restore health and armor to full", RestoreHealth),
 
@@ -77,12 +77,12 @@ namespace QFTrainer
                 new QFMenuToggle("Never Wanted", "Makes it so you can't get a wanted level", neverWanted, b => { neverWanted = b; MainMenu.ShowStatusText("Never Wanted", neverWanted, 4); }),
                 new QFMenuToggle("Unlimited Ability", "Your character's special ability is unlimited", unlimitedAbility, b => { unlimitedAbility = b; MainMenu.ShowStatusText("Unlimited Ability", unlimitedAbility, 4); }),
 
-                new QFMenuToggle("Noiseless", "Your character makes zero noise so has perfect stealth.", noiseless, new System.Action<bool>(b => 
+                new QFMenuToggle("Noiseless", "Your character makes zero noise so has perfect stealth.", noiseless, b => 
                 {
                     noiseless = b; 
                     MainMenu.ShowStatusText("Noiseless", noiseless, 4); 
                     noiselessUpdated = true;
-                })),
+                }),
 
                 new QFMenuToggle("Fast Swim", "Double speed swimming", fastSwim, b => {
                     fastSwim = b;
@@ -169,11 +169,11 @@ namespace QFTrainer
                     {
                         for (int i = 0; i < 100; i++)
                         {
-                            int randomVariation = CalbeTra.Random.Range(0, 10);
+                            int drawable = CalbeTra.Random.Range(0, 10);
                             int texture = CalbeTra.Random.Range(0, 10);
-                            if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character.Handle, j, randomVariation, texture))
+                            if (Function.Call<bool>(Hash.IS_PED_COMPONENT_VARIATION_VALID, Game.Player.Character.Handle, j, drawable, texture))
                             {
-                                Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character.Handle, j, randomVariation, texture, 0);
+                                Function.Call(Hash.SET_PED_COMPONENT_VARIATION, Game.Player.Character.Handle, j, drawable, texture, 0);
                                 break;
                             }
                         }

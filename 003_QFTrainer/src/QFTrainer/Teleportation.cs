@@ -58,30 +58,28 @@ namespace QFTrainer
             // in a new Menu each time they open.
             IMenuItem[] basicLocationButtons = new IMenuItem[localBasicLocations.Count];
             int i = 0;
-            foreach (var kvp in localBasicLocations)
+            foreach (var location in localBasicLocations)
             {
-                // loc1 copies the pair for the lambda; a key equal to "Marker" would use the
-                // waypoint path, any other key its stored coordinates.
-                var loc1 = kvp;
-                basicLocationButtons[i] = new QFMenuButton(kvp.Key, () => 
+                // A key equal to "Marker" would use the waypoint path, any other key its stored
+                // coordinates.
+                basicLocationButtons[i] = new QFMenuButton(location.Key, () => 
                 {
-                    if (loc1.Key == "Marker")
+                    if (location.Key == "Marker")
                         TeleportToMarker();
                     else
-                        TeleportTo(loc1.Value);
+                        TeleportTo(location.Value);
                 });
                 i++;
             }
 
             IMenuItem[] advancedLocationButtons = new IMenuItem[localAdvLocations.Count];
             i = 0;
-            foreach (string k in localAdvLocations)
+            foreach (string name in localAdvLocations)
             {
                 // Only the name is captured, and TeleportAdvanced maps it to IPLs and coordinates,
                 // so names here must match its case labels exactly; a name without a case does
                 // nothing.
-                var loc1 = k;
-                advancedLocationButtons[i] = new QFMenuButton(k, () => TeleportAdvanced(loc1));
+                advancedLocationButtons[i] = new QFMenuButton(name, () => TeleportAdvanced(name));
                 i++;
             }
 
@@ -91,20 +89,20 @@ namespace QFTrainer
                 "The quickest way to get around Los Santos",
                 "Trainer",
                 1,
-                new QFMenuButton("Recall Session Spot", new Action(() => 
+                new QFMenuButton("Recall Session Spot", () => 
                 {
                     if (savedSpot != Vector3.Zero)
                         TeleportTo(savedSpot);
                     else
                         MainMenu.ShowStatusText("No Session Spot Stored");
-                })),
-                new QFMenuButton("Save Session Spot", new Action(() => 
+                }),
+                new QFMenuButton("Save Session Spot", () => 
                 {
                     // Stores the ped's position even when in a vehicle; recalling then moves the
                     // vehicle there.
                     savedSpot = Game.Player.Character.Position;
                     MainMenu.ShowStatusText("Session Spot Saved");
-                })),
+                }),
                 new QFMenuButton("Goto Map Waypoint", "Place a waypoint and go right there", TeleportToMarker),
                 
                 new QFMenuButton("Basic Locations", "Quick access to some standard Landmarks", () => 
@@ -149,52 +147,52 @@ namespace QFTrainer
             bool found = false;
             // Walks the blip list through the iterator and takes the first blip whose type is 4 as
             // the waypoint; if the list ends with no match, found stays false.
-            int blipMapIcon = Function.Call<int>(Hash._GET_BLIP_INFO_ID_ITERATOR);
+            int blipIterator = Function.Call<int>(Hash._GET_BLIP_INFO_ID_ITERATOR);
             var coordinates = new Vector3();
             bool success = false;
-            var blipCords = Function.Call<Blip>(Hash.GET_FIRST_BLIP_INFO_ID, blipMapIcon);
-            while (Function.Call<bool>(Hash.DOES_BLIP_EXIST, blipCords))
+            var blip = Function.Call<Blip>(Hash.GET_FIRST_BLIP_INFO_ID, blipIterator);
+            while (Function.Call<bool>(Hash.DOES_BLIP_EXIST, blip))
             {
-                if (Function.Call<int>(Hash.GET_BLIP_INFO_ID_TYPE, blipCords) == 4)
+                if (Function.Call<int>(Hash.GET_BLIP_INFO_ID_TYPE, blip) == 4)
                 {
-                    coordinates = Function.Call<Vector3>(Hash.GET_BLIP_INFO_ID_COORD, blipCords);
+                    coordinates = Function.Call<Vector3>(Hash.GET_BLIP_INFO_ID_COORD, blip);
                     found = true;
                     break;
                 }
 
-                blipCords = Function.Call<Blip>(Hash.GET_NEXT_BLIP_INFO_ID, blipMapIcon);
+                blip = Function.Call<Blip>(Hash.GET_NEXT_BLIP_INFO_ID, blipIterator);
             }
 
             if (found)
             {
-                bool found2 = false;
+                bool groundFound = false;
                 // Heights probed in this order, starting with 100, 150, 50 and 0, then rising to
                 // 800; at each one the entity is placed there and given 100 ms before ground is
                 // queried.
-                var array = new float[]
+                var heights = new float[]
                 {
                 100f, 150f, 50f, 0f, 200f, 250f, 300f, 350f, 400f, 450f, 500f, 550f, 600f, 650f, 700f, 750f,
                 800f
                 };
-                foreach (float height in array)
+                foreach (float height in heights)
                 {
                     Function.Call(Hash.SET_ENTITY_COORDS_NO_OFFSET, playerEntity, coordinates.X, coordinates.Y, height,
                         false, false, true);
                     Script.Wait(100);
-                    var outparam = new OutputArgument();
+                    var groundZ = new OutputArgument();
                     // At the first height where ground is found, Z becomes ground + 3, so a ground
                     // of 42.0 gives 45.0.
                     if (Function.Call<bool>(Hash.GET_GROUND_Z_FOR_3D_COORD, coordinates.X,
-                        coordinates.Y, height, outparam))
+                        coordinates.Y, height, groundZ))
                     {
-                        found2 = true;
-                        coordinates.Z = outparam.GetResult<float>() + 3f;
+                        groundFound = true;
+                        coordinates.Z = groundZ.GetResult<float>() + 3f;
                         break;
                     }
                 }
 
                 // If no probe finds ground, the entity is sent to Z 1000.
-                if (!found2)
+                if (!groundFound)
                     coordinates.Z = 1000f;
 
                 success = true;

@@ -108,7 +108,7 @@ namespace QFTrainer
         /// Seventeen hashes and seventeen names.
         /// </summary>
         VehicleHash[] motorcycles = new VehicleHash[] { VehicleHash.Sovereign, VehicleHash.Daemon, VehicleHash.Bagger, VehicleHash.Vader, VehicleHash.Pcj, VehicleHash.Hakuchou, VehicleHash.Nemesis, VehicleHash.Ruffian, VehicleHash.Faggio2, VehicleHash.Bati, VehicleHash.Carbonrs, VehicleHash.Sanchez, VehicleHash.Innovation, VehicleHash.Hexer, VehicleHash.Thrust, VehicleHash.Double, VehicleHash.Akuma };
-        string[] motorocycleNames = new string[] { "Western Sovereign", "Western Daemon", "Western Bagger", "Shitzu Vader", "Shitzu PCJ 600", "Shitzu Hakuchou", "Principe Nemesis", "Pegassi Ruffian", "Pegassi Faggio", "Pegassi Bati 801", "Nagasaki Carbon RS", "Maibatsu Sanchez (Livery)", "LCC Innovation", "LCC Hexer", "Dinka Thrust", "Dinka Double-T", "Dinka Akuma" };
+        string[] motorcycleNames = new string[] { "Western Sovereign", "Western Daemon", "Western Bagger", "Shitzu Vader", "Shitzu PCJ 600", "Shitzu Hakuchou", "Principe Nemesis", "Pegassi Ruffian", "Pegassi Faggio", "Pegassi Bati 801", "Nagasaki Carbon RS", "Maibatsu Sanchez (Livery)", "LCC Innovation", "LCC Hexer", "Dinka Thrust", "Dinka Double-T", "Dinka Akuma" };
 
         /// <summary>
         /// Boxville sits at two positions, each matched by a Boxville name. The Vans group
@@ -169,7 +169,7 @@ namespace QFTrainer
         /// Twelve hashes and twelve names.
         /// </summary>
         VehicleHash[] planes = new VehicleHash[] { VehicleHash.Blimp, VehicleHash.Luxor, VehicleHash.Shamal, VehicleHash.Cargoplane, VehicleHash.Cuban800, VehicleHash.Duster, VehicleHash.Jet, VehicleHash.Stunt, VehicleHash.Mammatus, VehicleHash.Lazer, VehicleHash.Titan, VehicleHash.Velum };
-        string[] planeesNames = new string[] { "Atomic Blimp", "Buckingham Luxor", "Buckingham Shamal", "Cargo Plane", "Cuban 800", "Duster", "Jet", "Mallard", "Mammatus", "P-996 Lazer", "Titan", "Velum" };
+        string[] planesNames = new string[] { "Atomic Blimp", "Buckingham Luxor", "Buckingham Shamal", "Cargo Plane", "Cuban 800", "Duster", "Jet", "Mallard", "Mammatus", "P-996 Lazer", "Titan", "Velum" };
 
         /// <summary>
         /// Nine hashes and nine names.
@@ -181,25 +181,25 @@ namespace QFTrainer
         public VehicleEdit()
         {
             // Construct uncategorized
-            List<VehicleHash> leftOverH = new List<VehicleHash>((VehicleHash[])Enum.GetValues(typeof(VehicleHash)));
+            List<VehicleHash> leftOver = new List<VehicleHash>((VehicleHash[])Enum.GetValues(typeof(VehicleHash)));
             // These arrays are listed here only to strip their members from the full enum list, so
             // their order here has no effect. The browser calls below set the displayed order.
-            VehicleHash[][] definedVH = new VehicleHash[][] { super, sports, sportsClassic, coupes, muscle, sedan, compacts, suv, offRoad, motorcycles, vans, military, emergency, utility, service, industrial, commercial, cycles, helicopters, planes, boats };
+            VehicleHash[][] categories = new VehicleHash[][] { super, sports, sportsClassic, coupes, muscle, sedan, compacts, suv, offRoad, motorcycles, vans, military, emergency, utility, service, industrial, commercial, cycles, helicopters, planes, boats };
             // Walks every category and every entry. The cost is roughly the number of categorised
             // entries times the size of the remaining list, paid once per construction.
-            for (int i = 0; i < definedVH.Length; i++)
+            for (int i = 0; i < categories.Length; i++)
             {
-                for (int j = 0; j < definedVH[i].Length; j++)
+                for (int j = 0; j < categories[i].Length; j++)
                 {
                     // The Contains check turns a second sighting of a hash into a no-op. That
                     // covers a hash that appears in two categories or twice in one array.
-                    if (leftOverH.Contains(definedVH[i][j]))
-                        leftOverH.Remove(definedVH[i][j]);
+                    if (leftOver.Contains(categories[i][j]))
+                        leftOver.Remove(categories[i][j]);
                 }
             }
             // For example, if the enum held 400 values and the categories named 250 distinct ones,
             // this array would hold the other 150.
-            uncategorised = leftOverH.ToArray();
+            uncategorised = leftOver.ToArray();
 
             // Collects group titles and buttons in call order. This list becomes the single array
             // that the paged menu splits into pages.
@@ -217,7 +217,7 @@ namespace QFTrainer
             AddToVehicleBrowser(ref itemsList, "Compacts", compacts, compactsNames);
             AddToVehicleBrowser(ref itemsList, "SUVs", suv, suvNames);
             AddToVehicleBrowser(ref itemsList, "Off Road", offRoad, offRoadNames);
-            AddToVehicleBrowser(ref itemsList, "Motorcycles", motorcycles, motorocycleNames);
+            AddToVehicleBrowser(ref itemsList, "Motorcycles", motorcycles, motorcycleNames);
             AddToVehicleBrowser(ref itemsList, "Vans", vans, vanNames);
             AddToVehicleBrowser(ref itemsList, "Military", military, militaryNames);
             AddToVehicleBrowser(ref itemsList, "Emergency", emergency, emergencyNames);
@@ -227,7 +227,7 @@ namespace QFTrainer
             AddToVehicleBrowser(ref itemsList, "Commercial", commercial, commercialNames);
             AddToVehicleBrowser(ref itemsList, "Cycles", cycles, cyclesNames);
             AddToVehicleBrowser(ref itemsList, "Helicopters", helicopters, helicoptersNames);
-            AddToVehicleBrowser(ref itemsList, "Planes", planes, planeesNames);
+            AddToVehicleBrowser(ref itemsList, "Planes", planes, planesNames);
             AddToVehicleBrowser(ref itemsList, "Boats", boats, boatsNames);
             // Passing null names makes every uncategorised button use the game text entry, or the
             // enum name when that lookup gives NULL.
@@ -274,14 +274,14 @@ namespace QFTrainer
                 int ci = i;
                 // Names are used only when they are present and the same length as hashes.
                 // Otherwise the enum name, for example Adder, is looked up as a game text key.
-                string s = names != null && names.Length == hashes.Length ? names[ci] : Game.GetGXTEntry(hashes[ci].ToString());
+                string label = names != null && names.Length == hashes.Length ? names[ci] : Game.GetGXTEntry(hashes[ci].ToString());
                 // A lookup that returns the text NULL is treated as missing and replaced with the
                 // enum name, so no button shows NULL.
-                if (s == "NULL")
-                    s = hashes[ci].ToString();
+                if (label == "NULL")
+                    label = hashes[ci].ToString();
                 // The closure keeps both the hashes array and ci. Each button spawns the model at
                 // its own index whenever it is pressed.
-                allMenuItems.Add(new QFMenuButton(s, () => { SpawnVehicle(hashes[ci]); }));
+                allMenuItems.Add(new QFMenuButton(label, () => { SpawnVehicle(hashes[ci]); }));
             }
         }
 
@@ -297,7 +297,7 @@ namespace QFTrainer
             if (Game.Player.Character.CurrentVehicle != null)
             {
                 Vehicle v = Game.Player.Character.CurrentVehicle;
-                (v as Entity).IsInvincible = godModeOn;
+                v.IsInvincible = godModeOn;
                 // All eight proof flags follow godModeOn together.
                 Function.Call(Hash.SET_ENTITY_PROOFS, v, godModeOn, godModeOn, godModeOn, godModeOn, godModeOn, godModeOn, godModeOn, godModeOn);
                 // The argument is the inverse of godModeOn: true god mode stops tyres bursting,
@@ -324,14 +324,14 @@ namespace QFTrainer
         {
             Vector3 spawnPos = Function.Call<Vector3>(Hash.GET_OFFSET_FROM_ENTITY_IN_WORLD_COORDS, Game.Player.Character, 0.0, 5.0, 0.0);
             // Only this branch passes the player's heading, so the driver faces the way they were
-            // already facing. Seat index -1 is the driver's seat.
+            // already facing.
             if (wrapInSpawn)
             {
                 Vehicle v = World.CreateVehicle(vehicleHash, spawnPos, Game.Player.Character.Heading);
                 // A model that fails to load or spawn gives no vehicle.
                 if (v == null) return;
-                (v as Entity).MarkAsNoLongerNeeded();
-                Function.Call(Hash.SET_PED_INTO_VEHICLE, Game.Player.Character, v, -1);
+                v.MarkAsNoLongerNeeded();
+                Function.Call(Hash.SET_PED_INTO_VEHICLE, Game.Player.Character, v, (int)VehicleSeat.Driver);
                 // Shows the model's display name as confirmation of what was spawned.
                 UI.Notify(v.DisplayName);
             }
@@ -341,7 +341,7 @@ namespace QFTrainer
                 // than the player's.
                 Vehicle v = World.CreateVehicle(vehicleHash, spawnPos);
                 if (v == null) return;
-                (v as Entity).MarkAsNoLongerNeeded();
+                v.MarkAsNoLongerNeeded();
             }
         }
 

@@ -21,8 +21,8 @@ namespace QFTrainer
         /// Starts at 0.3, which matches the speed slider's default of 30 scaled by 0.01.
         /// </summary>
         private float timeScale = 0.3f;
-        QFMenuTimeOfDaySlider todprogressBar;
-        QFDateSlider dateBar;
+        QFMenuTimeOfDaySlider timeOfDaySlider;
+        QFDateSlider dateSlider;
 
         Menu weatherMenu;
         float windStrength;
@@ -44,7 +44,6 @@ namespace QFTrainer
         bool sloMoAiming;
 
         public WorldEdit()
-            : base()
         {
             Active = true;
 
@@ -60,7 +59,7 @@ namespace QFTrainer
                 weatherTypeButtons[i] = new QFMenuButton(weatherTypes[i].ToString(), "", () =>
                 {
                     World.Weather = weatherTypes[idx];
-                    MainMenu.ShowStatusText("Weather changed to", $"{weatherTypes[idx]}");
+                    MainMenu.ShowStatusText("Weather changed to", weatherTypes[idx].ToString());
                 });
             }
 
@@ -94,8 +93,8 @@ namespace QFTrainer
             }); 
 
             //Time of Day
-            todprogressBar = new QFMenuTimeOfDaySlider("Time of Day", "Change the current time of day", ChangeTOD, 0, 1440, 10, (float)World.CurrentDayTime.TotalMinutes);
-            dateBar = new QFDateSlider("Date", "Change The date (Adjusts moon phase etc.", (dt) =>
+            timeOfDaySlider = new QFMenuTimeOfDaySlider("Time of Day", "Change the current time of day", ChangeTOD, 0, 1440, 10, (float)World.CurrentDayTime.TotalMinutes);
+            dateSlider = new QFDateSlider("Date", "Change The date (Adjusts moon phase etc.", (dt) =>
               {
                   Function.Call(Hash.SET_CLOCK_DATE, dt.Day, dt.Month, dt.Year);
               }, World.CurrentDate);
@@ -107,8 +106,8 @@ namespace QFTrainer
             //Main Menu
             MainMenu.AddSubMenu("World", "Edit World settings such as Weather / Time", "Trainer", 4, 
                 new QFMenuGroupTitle("Time of Day"),
-                todprogressBar,
-                dateBar,
+                timeOfDaySlider,
+                dateSlider,
 
                 timeSyncToggle,
                 freezeTimeToggle,
@@ -210,13 +209,13 @@ namespace QFTrainer
 
 
             //Time Of Day
-            ((QFMenuSlider)todprogressBar).Value = (float)World.CurrentDayTime.TotalMinutes;
+            timeOfDaySlider.Value = (float)World.CurrentDayTime.TotalMinutes;
 
             //Date
             if(timeSyncToSystem)
             {
                 // Only while syncing, the date slider displays the computer's current date.
-                dateBar.Value = DateTime.Now;
+                dateSlider.Value = DateTime.Now;
             }
         }
 
